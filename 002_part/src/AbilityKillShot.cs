@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class AbilityKillShot : AbilityBase
+{
+	protected override void DoAction(CapController cap)
+	{
+		base.DoAction(cap);
+		GameManager.instance.fxManager.PlayOneShot(FX_TYPE.FX_ABILITY_BATTLECRY, capController.transform.position);
+		// Level 1 acts only while the cap has fewer than 3 abilities.
+		if (amount == 1f && capController.elements.character.abilityController.listAbilities.Count < 3)
+		{
+			int r;
+			int num = 0;
+			// Picks a random enemy cap among the first five that still has actions, giving up
+			// after 100 tries.
+			do
+			{
+				num++;
+				r = Random.Range(0, 5);
+			}
+			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && num < 100);
+			// Also true when the last try hit a cap without actions, so UseActions can be called
+			// on it.
+			if (num <= 100)
+			{
+				capController.playerController.playerControllerOpp.listCaps[r].characterActions.UseActions(throwBall: true);
+			}
+		}
+		else
+		{
+			if (!(amount == 2f))
+			{
+				return;
+			}
+			int r;
+			int num = 0;
+			do
+			{
+				num++;
+				r = Random.Range(0, 5);
+			}
+			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && num < 100);
+			if (num > 100)
+			{
+				return;
+			}
+			// The second pick may land on the same cap as the first.
+			int r2;
+			int num2 = 0;
+			do
+			{
+				num2++;
+				r2 = Random.Range(0, 5);
+			}
+			while (!capController.playerController.playerControllerOpp.listCaps[r2].characterActions.HasActions() && num2 < 100);
+			capController.playerController.playerControllerOpp.listCaps[r].characterActions.UseActions(throwBall: true);
+			if (num2 <= 100)
+			{
+				capController.playerController.playerControllerOpp.listCaps[r2].characterActions.UseActions(throwBall: true);
+			}
+		}
+	}
+}
