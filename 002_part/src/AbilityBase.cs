@@ -247,7 +247,7 @@ public class AbilityBase : MonoBehaviour
     /// </summary>
     protected bool CheckAffect(CapController cap1, CapController cap2)
     {
-        bool check = (affect != Structs.Affect.Enemy && cap1.playerController == cap2.playerController) || (affect != Structs.Affect.Me && cap1.playerController != cap2.playerController);
+        bool check = (affect != Structs.Affect.Enemy && cap1.playerController == cap2.playerController) || (affect != Structs.Affect.Friends && cap1.playerController != cap2.playerController);
 
         return check;
     }
@@ -258,7 +258,7 @@ public class AbilityBase : MonoBehaviour
     /// </summary>
     protected bool CheckAffectCharacter(CapController cap2)
     {
-        bool check = (affectChar != Structs.AffectCharacter.OnlyCharacter && cap2.elements.character.idCharacter == 0) || (affectChar != Structs.AffectCharacter.NotCharacter && cap2.elements.character.idCharacter > 0);
+        bool check = (affectChar != Structs.AffectCharacter.OnlyCharacter && cap2.elements.character.idCharacter == 0) || (affectChar != Structs.AffectCharacter.OnlyGeneral && cap2.elements.character.idCharacter > 0);
         return check;
     }
 
@@ -328,7 +328,7 @@ public class AbilityBase : MonoBehaviour
                     }
                 }
 
-                if (affect != Structs.Affect.Me)
+                if (affect != Structs.Affect.Friends)
                 {
                     foreach (CapController cap in capController.playerController.playerControllerOpp.listCaps)
                     {
@@ -366,7 +366,7 @@ public class AbilityBase : MonoBehaviour
                     }
                 }
 
-                if (affect != Structs.Affect.Me)
+                if (affect != Structs.Affect.Friends)
                 {
                     foreach (CapController cap in capController.playerController.playerControllerOpp.listCaps)
                     {

@@ -31,7 +31,7 @@ public class AbilityBuffStats : AbilityBase
         
 
         // The stat is added at once, even if the delayed visual is cancelled.
-        cap.capPhysics.AddStat(buffStat, amount);
+        cap.capPhysics.AddStatAmount(buffStat, amount);
         
         // Caps are recorded so FinishAbility can subtract the same amount again. A cap hit twice
         // is listed twice and is reverted twice.
@@ -55,7 +55,7 @@ public class AbilityBuffStats : AbilityBase
 
         foreach (CapController cap in listCapsAffected)
         {
-            cap.capPhysics.AddStat(buffStat, -amount);
+            cap.capPhysics.AddStatAmount(buffStat, -amount);
 
             // Defense buffs never add the persistent FX, so they also skip removing it.
             if(!buffStat.Equals(Structs.Stats.Defense))
@@ -76,7 +76,7 @@ public class AbilityBuffStats : AbilityBase
     public override void ApplyEffect(CapController element)
     {
         base.ApplyEffect(element);
-        element.capPhysics.AddStat(buffStat, amount);
+        element.capPhysics.AddStatAmount(buffStat, amount);
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class AbilitySacredArea : AbilityBase
 		base.Setup(cap, progression);
 		listCapsAffected = new List<CapController>();
 		// Trigger size matches the ability radius, the same value that scales the visual.
-		circleCollider.radius = radius;
+		circleCollider.radius = (Photon.Deterministic.FP)radius;
 		if (amount == 1f)
 		{
 			abilitySacred = this;

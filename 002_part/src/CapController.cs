@@ -94,7 +94,7 @@ public class CapController : Photon.MonoBehaviour
                 (cardStat.cardType == Structs.CardType.Spell && GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].type == Structs.SpellType.InstantAction &&
                 GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affect != Structs.Affect.Enemy &&
                 ((GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.OnlyCharacter && elements.character.idCharacter == 0) ||
-                (GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.NotCharacter && elements.character.idCharacter > 0)))))
+                (GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.OnlyGeneral && elements.character.idCharacter > 0)))))
             {
                 // Card 21 is never offered as a target for character cards, only for spells.
                 if(characterStats.idCard != 21 || cardStat.cardType == Structs.CardType.Spell)
@@ -112,8 +112,8 @@ public class CapController : Photon.MonoBehaviour
             // Opponent tokens are only targetable by selected instant spells that do not affect
             // allies only, under the same character-id split as above.
             if (selected && cardStat.cardType == Structs.CardType.Spell && GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].type == Structs.SpellType.InstantAction &&
-                GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affect != Structs.Affect.Ally && ((GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.OnlyCharacter && elements.character.idCharacter == 0) ||
-                (GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.NotCharacter && elements.character.idCharacter > 0)))
+                GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affect != Structs.Affect.Friends && ((GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.OnlyCharacter && elements.character.idCharacter == 0) ||
+                (GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.OnlyGeneral && elements.character.idCharacter > 0)))
             {
                 if (characterStats.idCard != 21 || cardStat.cardType == Structs.CardType.Spell)
                 {
@@ -158,7 +158,7 @@ public class CapController : Photon.MonoBehaviour
                 shotDirection *= GameManager.instance.gameInfoManager.gameplayStat.factorForceBig;
             }
 
-            capPhysics.AddForce(shotDirection);
+            capPhysics.AddForce(shotDirection.ToFPVector2());
 
             capParticles.DoShot();
 

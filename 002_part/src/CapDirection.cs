@@ -327,8 +327,8 @@ public class CapDirection : MonoBehaviour
             {
                 sideRight.y = -1 + (sideRight.y + 1);
             }
-            CamperoUtils.Log("Left: " + sideLeft);
-            CamperoUtils.Log("Right: " + sideRight);
+            FenvotiaUtils.Log("Left: " + sideLeft);
+            FenvotiaUtils.Log("Right: " + sideRight);
             _dragDirection = Vector2.Lerp(sideLeft, sideRight, t);
         }
     }
@@ -436,7 +436,7 @@ public class CapDirection : MonoBehaviour
         {
             // Rounded so both clients work from the same values.
             Vector2 shotDirection = _dragDirection * _dragForce;
-            shotDirection = CamperoUtils.RoundVector(shotDirection);
+            shotDirection = FenvotiaUtils.RoundVector(shotDirection);
             UpdateLastRotation(shotDirection, RotationSpeed.Fast);
 
             if (capController.playerController.ItsTurn)

@@ -112,7 +112,7 @@ public class FloorCardsContainer : MonoBehaviour
                     {
                         // idCharacter 0 marks a piece with no character; BothCharacter accepts
                         // pieces with and without one.
-                        if ((((cardSpell.affectCharacter == Structs.AffectCharacter.OnlyNonCharacter) || (cardSpell.affectCharacter == Structs.AffectCharacter.BothCharacter)) && (cap.elements.character.idCharacter == 0)) || (((cardSpell.affectCharacter == Structs.AffectCharacter.OnlyCharacter) || (cardSpell.affectCharacter == Structs.AffectCharacter.BothCharacter)) && (cap.elements.character.idCharacter > 0)))
+                        if ((((cardSpell.affectCharacter == Structs.AffectCharacter.OnlyGeneral) || (cardSpell.affectCharacter == Structs.AffectCharacter.All)) && (cap.elements.character.idCharacter == 0)) || (((cardSpell.affectCharacter == Structs.AffectCharacter.OnlyCharacter) || (cardSpell.affectCharacter == Structs.AffectCharacter.All)) && (cap.elements.character.idCharacter > 0)))
                         {
                             if (SpellsBank.instance.GetSpell(cardSpell.idCard).CheckPlayer(cap))
                             {

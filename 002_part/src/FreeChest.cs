@@ -1,7 +1,6 @@
 using UnityEngine;
-using UnityEngine.Events;
 using DG.Tweening;
-using Structs;
+using static Structs;
 
 /// <summary>
 /// Free chest button that unlocks on a timer; while locked it shows a countdown, once open a click

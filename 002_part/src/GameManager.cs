@@ -115,6 +115,11 @@ public class GameManager : MonoBehaviour
         ChangeSound();
     }
 
+    void Update()
+    {
+        EventsManager.CastUpdate();
+    }
+
     void OnApplicationQuit()
     {
         PlayerPrefsX.SetBool("FIRST_SESSION", false);

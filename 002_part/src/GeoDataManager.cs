@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Field names match the JSON keys returned by ip-api.com, and FromJsonOverwrite fills them from

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using DG.Tweening;
-using Structs;
+using static Structs;
 
 /// <summary>
 /// Goal chest that fills with ten goals, opens when full, then waits twelve hours before another

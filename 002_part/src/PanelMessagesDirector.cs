@@ -1,9 +1,7 @@
 using DG.Tweening;
 using SmartLocalization;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 public class PanelMessagesDirector : MonoBehaviour
 {

@@ -155,7 +155,7 @@ public class PanelOpenChest : PanelTransitions
 
 	void SetRewardInfo(RewardChest reward)
 	{
-		if(reward.rewardType == Structs.RewardType.Gold)
+		if(reward.rewardType == Structs.RewardType.Coins)
 		{
 			this.labNewCard.gameObject.SetActive(false);
 

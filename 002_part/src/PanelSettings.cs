@@ -38,7 +38,7 @@ public class PanelSettings : PanelTransitions
     /// </summary>
     void ActionConnectionResultReceived(UM_ConnectionState state)
     {
-        CamperoUtils.Log("SETTINGS: " + state.ToString());
+        FenvotiaUtils.Log("SETTINGS: " + state.ToString());
         SetLabelConnection();
     }
     

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Structs;
+using static Structs;
 using System.Xml.Serialization;
 using Text = System.Xml.Serialization;
 

@@ -1,11 +1,9 @@
 using DG.Tweening;
-using Spine;
-using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Structs;
+using static Structs;
 
 public class PanelShowResources : MonoBehaviour
 {

@@ -100,7 +100,7 @@ public class PanelTestModels : MonoBehaviour
 	public void OnCharge()
 	{
 		character.characterAnimator.DoRun(false);
-		character.characterAnimator.DoCharge();
+		character.characterAnimator.DoCharge(true);
 	}
 
 	public void OnHit()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Game.Community;
 using System;
 
 public class PanelTransitions : MonoBehaviour

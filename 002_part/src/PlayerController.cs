@@ -239,7 +239,7 @@ public class PlayerController : MonoBehaviour
         {
             currentTurnTime = 0;
             uiPlayer.UpdateTimeSprite(1);
-            uiPlayer.SetWidgetColors(CamperoUtils.HexToColor("#5C5C5CFF"));
+            uiPlayer.SetWidgetColors(FenvotiaUtils.HexToColor("#5C5C5CFF"));
         }
 
         listMoveDefenses = new Dictionary<int, Vector2>();
@@ -373,7 +373,7 @@ public class PlayerController : MonoBehaviour
                 // Defense and Force divided by 100.
                 Vector2 movement = listMoveDefenses[idCap] * (float)GameManager.instance.gameInfoManager.gameplayStat.maxRangeShoot * listCaps[idCap].capPhysics.Defense * listCaps[idCap].capPhysics.Force / 100;
                 // The move is rounded before it goes into deterministic fixed-point physics.
-                movement = CamperoUtils.RoundVector(movement);
+                movement = FenvotiaUtils.RoundVector(movement);
                 FPVector2 tsMove = (movement.ToFPVector2()) * FP.One;
 
                 listCaps[idCap].capEvents.CastOnDefense();

@@ -6,7 +6,6 @@ using Facebook.Unity;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
 [Serializable]

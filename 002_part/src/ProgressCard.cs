@@ -1,6 +1,5 @@
 using UnityEngine;
-using Structs;
-using UnityEngine.UI;
+using static Structs;
 
 
 public class ProgressCard : MonoBehaviour

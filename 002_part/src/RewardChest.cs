@@ -1,5 +1,5 @@
 using UnityEngine;
-using Structs;
+using static Structs;
 
 
 public class RewardChest : MonoBehaviour

@@ -78,11 +78,11 @@ public class ShopBaseContent : MonoBehaviour
         else
      	{
 			// A Gold cost greater than the balance only shows a message, and no currency changes.
-			if(costType == Structs.ShopCostType.Gold && costAmount > GameManager.instance.playerManager.coins)
+			if(costType == Structs.ShopCostType.Coins && costAmount > GameManager.instance.playerManager.coins)
 			{
 				GameManager.instance.menuDirector.panelInfoText.ShowText(SmartLocalization.LanguageManager.Instance.GetTextValue("ShopNoCoins"));
 			}
-			else if(costType == Structs.ShopCostType.Gold && costAmount <= GameManager.instance.playerManager.coins)
+			else if(costType == Structs.ShopCostType.Coins && costAmount <= GameManager.instance.playerManager.coins)
 			{
 				// The cost is taken from coins, but rewards in ProcedToBuy are added to pCoins.
 				GameManager.instance.playerManager.coins -= costAmount;

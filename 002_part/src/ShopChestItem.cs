@@ -57,7 +57,7 @@ public class ShopChestItem : ShopBaseContent
         }
 
 
-        if (costType == Structs.ShopCostType.Gold)
+        if (costType == Structs.ShopCostType.Coins)
         {
             iconCost.gameObject.SetActive(!used);
             iconCost.spriteName = "Spr_Coin";

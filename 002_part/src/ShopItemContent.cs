@@ -126,7 +126,7 @@ public class ShopItemContent : ShopBaseContent
 		labCost.gameObject.SetActive(!used);
 		iconCost.gameObject.SetActive(!used);
 
-		if(costType == Structs.ShopCostType.Gold)
+		if(costType == Structs.ShopCostType.Coins)
 		{
 			iconCost.gameObject.SetActive(!used);
 			iconCost.spriteName = "Spr_Coin";

@@ -39,7 +39,7 @@ public class ShopResourceItem : ShopBaseContent
 			labTitle.text = "Pack Gems";
         }
 
-        if (costType == Structs.ShopCostType.Gold)
+        if (costType == Structs.ShopCostType.Coins)
         {
             iconCost.spriteName = "Spr_Coin";
 		}

@@ -46,7 +46,7 @@ public abstract class SpellBase : MonoBehaviour
     protected virtual void EndTurn()
     {
         durationTurns--;
-        CamperoUtils.Log("SPELL " + name + " TURNS " + durationTurns);
+        FenvotiaUtils.Log("SPELL " + name + " TURNS " + durationTurns);
         // Only an exact 0 ends the spell, so a spell that starts at 0 turns is not finished by
         // this path.
         if (stats.type != Structs.SpellType.InstantAction && durationTurns == 0)
@@ -77,12 +77,12 @@ public abstract class SpellBase : MonoBehaviour
 
     protected virtual void ActiveEffect(GameObject element)
     {
-        CamperoUtils.Log("PONEMOS " + name);
+        FenvotiaUtils.Log("PONEMOS " + name);
     }
 
     protected virtual void DeactiveEffect(GameObject element)
     {
-        CamperoUtils.Log("QUITAMOS " + name);
+        FenvotiaUtils.Log("QUITAMOS " + name);
     }
 
     protected virtual void InstantAction(CapController cap)
@@ -100,7 +100,7 @@ public abstract class SpellBase : MonoBehaviour
 
     public virtual void ApplyEffect(GameObject element)
     {
-        CamperoUtils.Log("APPLYEFFECT");
+        FenvotiaUtils.Log("APPLYEFFECT");
 
         // For the local player's caps this rejects enemy-only spells; for the rival's caps it
         // rejects friend-only spells.
@@ -135,7 +135,7 @@ public abstract class SpellBase : MonoBehaviour
 
         durationTurns = stats.turns;
 
-        CamperoUtils.Log(position.ToString());
+        FenvotiaUtils.Log(position.ToString());
 
         this.transform.position = position;
 
@@ -143,7 +143,7 @@ public abstract class SpellBase : MonoBehaviour
 
         if (tsCollider2D != null)
         {
-            CamperoUtils.Log("SpellRadius: " + stats.radiusEffect);
+            FenvotiaUtils.Log("SpellRadius: " + stats.radiusEffect);
             // The trigger radius is 10% larger than the effect radius.
             tsCollider2D.radius = (FP)(stats.radiusEffect * 1.1f);
         }
@@ -170,11 +170,11 @@ public abstract class SpellBase : MonoBehaviour
                 // Base scale 0.154, multiplied by radius; for example radius 2 gives 0.308.
                 fxAreaParticle.transform.localScale = new Vector3(0.154f, 0.154f, 0.154f);
                 fxAreaParticle.transform.localScale = fxAreaParticle.transform.localScale * stats.radiusEffect;
-                CamperoUtils.Log("FX: " + fxAreaParticle.name);
+                FenvotiaUtils.Log("FX: " + fxAreaParticle.name);
                 Transform[] childs = fxAreaParticle.gameObject.GetComponentsInChildren<Transform>();
                 foreach (Transform t in childs)
                 {
-                    CamperoUtils.Log("CH: " + t.name);
+                    FenvotiaUtils.Log("CH: " + t.name);
                     if (t.name == "Player")
                     {
                         ParticleSystem.EmissionModule em = t.GetComponent<ParticleSystem>().emission;

@@ -8,7 +8,7 @@ public class SpellEnergyDrink : SpellBase
     {
         base.InstantAction(cap);
 
-        CamperoUtils.Log("ENER " + cap.name);
+        FenvotiaUtils.Log("ENER " + cap.name);
 
         if (increaseMaxActions)
         {

@@ -7,7 +7,7 @@ public class SpellMud : SpellPhysics
     {
         base.ActiveEffect(element);
         CapController capController = element.GetComponent<CapController>();
-        CamperoUtils.Log("FANGO-ON: " + stats.amount);
+        FenvotiaUtils.Log("FANGO-ON: " + stats.amount);
         // Mirror of SpellIce: adds drag on entry and subtracts the same amount on exit.
         capController.capPhysics.body.drag += FP.One * (FP)stats.amount * (FP)capController.characterStats.drag;
     }
@@ -16,7 +16,7 @@ public class SpellMud : SpellPhysics
     {
         base.DeactiveEffect(element);
         CapController capController = element.GetComponent<CapController>();
-        CamperoUtils.Log("FANGO-OFF: " + stats.amount);
+        FenvotiaUtils.Log("FANGO-OFF: " + stats.amount);
         capController.capPhysics.body.drag -= FP.One * (FP)stats.amount * (FP)capController.characterStats.drag;
     }
 }

@@ -34,8 +34,8 @@ public class SpellStats : SpellBase
 
         listCapsAffected = new List<CapController>();
 
-        CamperoUtils.Log("SPELL: " + gameObject.name);
-        CamperoUtils.Log("AFFECT: " + stats.affect);
+        FenvotiaUtils.Log("SPELL: " + gameObject.name);
+        FenvotiaUtils.Log("AFFECT: " + stats.affect);
 
         // Each side is added unless the spell is restricted to the other side, so an "all" spell
         // covers both teams.

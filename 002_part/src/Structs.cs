@@ -362,6 +362,14 @@ public static class Structs
 		Phrase
 	}
 	
+	/// <summary>
+	/// Kind of player a shot touched, sent with the movement analytics as tocaJugador.
+	/// </summary>
+	public enum TipoJugador
+	{
+		Ninguno
+	}
+
 	public enum ButtonSelectDeck
 	{		
 		cartas_mazo,

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using TMPro;
 using SmartLocalization;
 
 using DG.Tweening;
