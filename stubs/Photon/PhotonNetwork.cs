@@ -50,13 +50,8 @@ public static class PhotonNetwork
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
+		EnsureRunner();
 		if (link != null) return false;
-		if (PhotonRunner.instance == null)
-		{
-			GameObject go = new GameObject("PhotonMono");
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			PhotonRunner.instance = go.AddComponent<PhotonRunner>();
-		}
 		connectionState = ConnectionState.Connecting;
 		TcpClient client = new TcpClient();
 		link = client;
@@ -81,7 +76,16 @@ public static class PhotonNetwork
 	// The link closes; OnDisconnectedFromPhoton follows when the reader sees it end.
 	public static void Disconnect()
 	{
+		EnsureRunner();
 		if (link != null) link.Close();
+	}
+
+	static void EnsureRunner()
+	{
+		if (PhotonRunner.instance != null) return;
+		GameObject go = new GameObject("PhotonMono");
+		UnityEngine.Object.DontDestroyOnLoad(go);
+		PhotonRunner.instance = go.AddComponent<PhotonRunner>();
 	}
 
 	public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, byte matchingType, TypedLobby typedLobby, string sqlLobbyFilter)
@@ -180,6 +184,11 @@ public static class PhotonNetwork
 		{
 			DateTime end = DateTime.UtcNow.AddSeconds(10);
 			while (unacked > 0 && DateTime.UtcNow < end) Monitor.Wait(queue, 100);
+			if (unacked > 0)
+			{
+				Debug.Log("Photon: no answer from the server for 10 s");
+				unacked = 0;
+			}
 			items.AddRange(queue);
 			queue.Clear();
 		}

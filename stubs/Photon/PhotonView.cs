@@ -1,8 +1,8 @@
 // Stand-in for the Photon PUN client: PhotonView, Photon.MonoBehaviour and Photon.PunBehaviour. An RPC
-// is sent to the other players of the room and runs there on the active view with the same viewID
-// (views that both players build alike share it), on the method of that name of a script on the
-// view's object.
+// is sent to the other players of the room and runs there on the [PunRPC] method of that name of a
+// script whose object has the same viewID (objects both players build alike share it).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -15,22 +15,34 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		PhotonNetwork.SendRpc(viewID, methodName, parameters);
 	}
 
+	static readonly Dictionary<(Type, string), MethodInfo> rpcMethods = new Dictionary<(Type, string), MethodInfo>();
+
+	// Runs on the first active script with a [PunRPC] method of that name and argument count whose
+	// object's view has the viewID; an object with no view counts as view 0, the ID a view added
+	// on first use gets.
 	internal static void Receive(int viewID, string methodName, object[] args)
 	{
-		foreach (PhotonView view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
+		foreach (UnityEngine.MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
 		{
-			if (view.viewID != viewID) continue;
-			foreach (Component c in view.gameObject.components.ToArray())
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (mi.Name == methodName && mi.GetParameters().Length == args.Length && mi.IsDefined(typeof(PunRPC)))
-						{
-							try { mi.Invoke(c, args); }
-							catch (TargetInvocationException e) { Engine.Report(e.InnerException, "RPC " + methodName); }
-							return;
-						}
+			PhotonView view = m.GetComponent<PhotonView>();
+			if ((view != null ? view.viewID : 0) != viewID) continue;
+			MethodInfo mi = RpcMethod(m.GetType(), methodName);
+			if (mi == null || mi.GetParameters().Length != args.Length) continue;
+			try { mi.Invoke(m, args); }
+			catch (TargetInvocationException e) { Engine.Report(e.InnerException, "RPC " + methodName); }
+			return;
 		}
 		Debug.Log("Photon: no PhotonView " + viewID + " with RPC method " + methodName);
+	}
+
+	static MethodInfo RpcMethod(Type type, string name)
+	{
+		if (rpcMethods.TryGetValue((type, name), out MethodInfo found)) return found;
+		for (Type t = type; t != null && found == null; t = t.BaseType)
+			foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (mi.Name == name && mi.IsDefined(typeof(PunRPC))) found = mi;
+		rpcMethods[(type, name)] = found;
+		return found;
 	}
 }
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Photon.TrueSync
 {
-    public abstract class TSCollider2D : MonoBehaviour
+    public abstract class TSCollider2D : UnityEngine.MonoBehaviour
     {
         public bool isTrigger;
         public FPVector2 center;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Photon.TrueSync
 {
-    public class TSRigidBody2D : MonoBehaviour
+    public class TSRigidBody2D : UnityEngine.MonoBehaviour
     {
         public FPVector2 position;
         public FP rotation;
