@@ -4,7 +4,9 @@
 // Protocol: TCP, one JSON object per line (UTF-8), each with "op".
 //   client -> server: connect {nick, user, version}; joinRandom {lobby, maxPlayers, sql};
 //     create {name, lobby, maxPlayers, isOpen, isVisible, props, lobbyProps[], plugins[]};
-//     setProps {props}; visible {value}; leave; event {code, data}; rpc {view, method, args[]}.
+//     setProps {props}; visible {value}; leave; event {code, data}; rpc {view, method, args[]};
+//     clock {t} (the game time, Time.time in seconds, sent by the runner each frame while in a room:
+//     the room plugin times turns and the match on it, never on real time).
 //     The server answers each of these with "ack" once it has handled it, after any other answer.
 //   server -> client: connected; joined {name, actor, created, isVisible, props};
 //     joinRandomFailed; createFailed {msg}; left; props {props} (another player's change);
@@ -17,7 +19,7 @@
 // handles the queue in its Update, on the game's thread, and calls the PUN callbacks by name on every
 // active, enabled script. First it waits (at most 10 s of real time) until the server has acknowledged
 // all that was sent, so the answers to the game's own requests come on the next frame however fast
-// the loop runs. Only timed events of the room plugin come when real time says.
+// the loop runs; so do the room plugin's timed events, as they follow the clock op.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -176,7 +178,7 @@ public static class PhotonNetwork
 		}
 	}
 
-	// Called by the runner each frame.
+	// Called by the runner each frame: hands on what came, then reports the game time.
 	internal static void Dispatch()
 	{
 		List<(TcpClient from, JObject msg)> items = new List<(TcpClient, JObject)>();
@@ -198,6 +200,7 @@ public static class PhotonNetwork
 			try { Handle(item.msg); }
 			catch (Exception e) { Engine.Report(e, "Photon " + (item.msg == null ? "disconnect" : (string)item.msg["op"])); }
 		}
+		if (room != null) Send(new JObject { ["op"] = "clock", ["t"] = Time.time });
 	}
 
 	static void Handle(JObject msg)

@@ -9,7 +9,8 @@
 //     turn player's state to a player whose checksum differs, else ""), 12 the last state to a
 //     player who came back, 14 (int winner) when a player leaves a running match.
 // Times come from the room properties (normalTurnTime, extTurnTime, gameTime, gameExtendedTime in
-// seconds; normalTurns, extTurns as limits when above 0) and run on real time. When the match time
+// seconds; normalTurns, extTurns as limits when above 0) and run on the room's clock (the players'
+// game time, see PhotonRoom.Clock), checked each time a player reports it. When the match time
 // runs out on a tie, extended time begins, as on the client; once the match is over, the next turn
 // is given with 0 ms left, so the clients finish it by their own rule.
 using System;
@@ -17,7 +18,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 
 class GameControllerPlugin
@@ -27,11 +27,9 @@ class GameControllerPlugin
 	readonly Dictionary<Peer, (bool myTurn, byte checksum, string state)> shots = new Dictionary<Peer, (bool, byte, string)>();
 	readonly int[] goals = new int[2];
 	bool started, extended, over, abandoned, turnActive;
-	int turnPlayer = 2, turns, timerSerial;
-	DateTime turnDeadline, matchDeadline;
-	double remainMs;
+	int turnPlayer = 2, turns;
+	double turnDeadline, matchDeadline, remainMs; // deadlines in seconds of the room's clock
 	string lastState = "";
-	Timer timer;
 
 	public GameControllerPlugin(PhotonRoom room)
 	{
@@ -77,7 +75,6 @@ class GameControllerPlugin
 		shots.Remove(peer);
 		if (!started || abandoned) return;
 		abandoned = true;
-		StopTimer();
 		foreach (Peer p in room.actors)
 		{
 			Log("event 14, winner " + p.actor);
@@ -115,7 +112,7 @@ class GameControllerPlugin
 			int limit = room.Int(extended ? "extTurns" : "normalTurns");
 			if (remainMs <= 0 || (limit > 0 && turns >= limit))
 			{
-				if (!extended && goals[0] == goals[1]) StartExtended(DateTime.UtcNow);
+				if (!extended && goals[0] == goals[1]) StartExtended(room.Clock());
 				else over = true;
 			}
 		}
@@ -123,49 +120,41 @@ class GameControllerPlugin
 		int turnTimeMs = room.Int(extended ? "extTurnTime" : "normalTurnTime") * 1000;
 		SendTurn(over ? 0 : (int)remainMs);
 		if (over) return;
-		DateTime now = DateTime.UtcNow;
+		double now = room.Clock();
 		turnActive = true;
-		turnDeadline = now.AddMilliseconds(turnTimeMs);
-		matchDeadline = now.AddMilliseconds(remainMs);
-		Arm();
+		turnDeadline = now + turnTimeMs / 1000.0;
+		matchDeadline = now + remainMs / 1000.0;
 	}
 
-	void StartExtended(DateTime now)
+	void StartExtended(double now)
 	{
 		extended = true;
 		turns = 0;
 		remainMs = room.Int("gameExtendedTime") * 1000.0;
-		matchDeadline = now.AddMilliseconds(remainMs);
+		matchDeadline = now + remainMs / 1000.0;
 		Log("extended time");
 	}
 
-	// The timer fires at the end of the turn or of the match time, whichever comes first.
-	void Arm()
+	// The room's clock moved: the end of the turn or of the match time, whichever comes first.
+	public void OnClock()
 	{
-		StopTimer();
-		int serial = ++timerSerial;
-		DateTime due = turnDeadline < matchDeadline ? turnDeadline : matchDeadline;
-		int ms = Math.Max(0, (int)(due - DateTime.UtcNow).TotalMilliseconds);
-		timer = new Timer(_ => { lock (PhotonServer.gate) if (serial == timerSerial) TimeUp(); }, null, ms, Timeout.Infinite);
+		while (turnActive && !abandoned && room.Clock() >= Math.Min(turnDeadline, matchDeadline)) TimeUp();
 	}
 
 	void TimeUp()
 	{
-		DateTime now = DateTime.UtcNow;
-		if (!turnActive) return;
+		double now = room.Clock();
 		if (matchDeadline < turnDeadline)
 		{
 			// The match time ran out during the turn: the clients count it too.
 			if (!extended && goals[0] == goals[1])
 			{
 				StartExtended(now);
-				Arm();
 				return;
 			}
 			over = true;
 			turnActive = false;
 			remainMs = 0;
-			StopTimer();
 			Log("match time over");
 			return;
 		}
@@ -177,8 +166,7 @@ class GameControllerPlugin
 	void EndTurn()
 	{
 		turnActive = false;
-		StopTimer();
-		remainMs = Math.Max(0, (matchDeadline - DateTime.UtcNow).TotalMilliseconds);
+		remainMs = Math.Max(0, Math.Round((matchDeadline - room.Clock()) * 1000));
 		turns++;
 	}
 
@@ -206,13 +194,6 @@ class GameControllerPlugin
 		bw.Write(extended);
 		Log("event 4, turn of player " + turnPlayer + ", " + remain + " ms left" + (extended ? ", extended" : ""));
 		foreach (Peer p in room.actors) room.SendEvent(p, 4, new JArray("B", Convert.ToBase64String(stream.ToArray())));
-	}
-
-	void StopTimer()
-	{
-		timerSerial++;
-		if (timer != null) timer.Dispose();
-		timer = null;
 	}
 
 	static byte[] Bytes(JToken data) => Convert.FromBase64String((string)data[1]);

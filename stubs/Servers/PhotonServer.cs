@@ -2,7 +2,8 @@
 // join with the SQL lobby filter, events and RPCs passed between the players of a room, and the room
 // plugin GameControllerPlugin. It speaks the line protocol described at the top of the client
 // stand-in (stubs/Photon/PhotonNetwork.cs): one JSON object per line, typed values, "ack" after
-// each message handled. Listens on 127.0.0.1 only. One lock guards all state.
+// each message handled. Listens on 127.0.0.1 only. One lock guards all state. A room's clock is
+// the game time its players report (op clock), the slowest of them: the plugin times turns on it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,6 +23,8 @@ class Peer
 	public string nick, user;
 	public PhotonRoom room;
 	public int actor;
+	public double clock; // game time in the room, in seconds, from the last clock op
+	public double? clockOffset; // the player's game time less the room's clock when it first reported
 
 	public void Send(JObject msg)
 	{
@@ -42,6 +45,9 @@ class PhotonRoom
 
 	// Typed int property, 0 if missing.
 	public int Int(string key) => props[key] is JArray a ? (int)a[1] : 0;
+
+	// The smallest game time of the players who reported one, 0 before any did.
+	public double Clock() => actors.Where(p => p.clockOffset != null).Select(p => p.clock).DefaultIfEmpty(0).Min();
 
 	public void SendEvent(Peer to, int code, JToken data)
 	{
@@ -161,6 +167,13 @@ static class PhotonServer
 			case "rpc":
 				if (room != null) room.SendOthers(peer, msg);
 				break;
+			case "clock":
+				if (room == null) break;
+				double t = (double)msg["t"];
+				if (peer.clockOffset == null) peer.clockOffset = t - room.Clock();
+				peer.clock = t - peer.clockOffset.Value;
+				if (room.plugin != null) room.plugin.OnClock();
+				break;
 		}
 	}
 
@@ -168,6 +181,7 @@ static class PhotonServer
 	{
 		peer.room = room;
 		peer.actor = room.nextActor++;
+		peer.clockOffset = null;
 		room.SendOthers(null, new JObject { ["op"] = "playerJoined", ["actor"] = peer.actor, ["nick"] = peer.nick, ["user"] = peer.user });
 		room.actors.Add(peer);
 		Console.WriteLine("photon: " + peer.nick + " " + (created ? "created" : "joined") + " room " + room.name + " as actor " + peer.actor);
