@@ -105,7 +105,7 @@ static class Commands
         }
         object obj = null;
         if (typeof(Component).IsAssignableFrom(type))
-            obj = Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+            obj = Engine.Roots.SelectMany(g => g.GetComponentsInChildren<Component>()).FirstOrDefault(c => type.IsInstanceOfType(c));
         else
             obj = type.GetField("instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null)
                 ?? type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
@@ -172,7 +172,10 @@ static class Commands
 
     static bool Send(GameObject go, string message, object arg = null)
     {
-        bool any = Comps(go).OfType<MonoBehaviour>().Any(m => m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(mi => mi.Name == message));
+        bool any = false;
+        foreach (MonoBehaviour m in Comps(go).OfType<MonoBehaviour>())
+            for (System.Type t = m.GetType(); t != null; t = t.BaseType)
+                any |= t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(mi => mi.Name == message);
         if (!any)
             Console.WriteLine("error: " + PathOf(go) + " has no " + message);
         else if (!go.activeInHierarchy)
@@ -239,7 +242,7 @@ static class Commands
     // Presses hand card N (from 0): a tap raises it; drop then drags it and lets go.
     static void Card(int n)
     {
-        UICardGameManager manager = UnityEngine.Object.FindObjectOfType<UICardGameManager>();
+        UICardGameManager manager = UnityEngine.Object.FindObjectsOfType<UICardGameManager>().FirstOrDefault();
         if (manager == null || n < 0 || n >= manager.listCards.Count)
         {
             Console.WriteLine("error: no hand card " + n + (manager == null ? " (no match on screen)" : " (hand of " + manager.listCards.Count + ")"));
@@ -270,8 +273,9 @@ static class Commands
             cardPressed.gameObject.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
             Engine.Frame();
         }
+        int id = cardPressed.idCard;
         cardPressed.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-        Console.WriteLine("dropped card (id " + cardPressed.idCard + ") on " + PathOf(target) + " at " + to);
+        Console.WriteLine("dropped card (id " + id + ") on " + PathOf(target) + " at " + to);
         cardPressed = null;
     }
 
@@ -297,13 +301,17 @@ static class Commands
         Console.WriteLine(action == null ? "back: nothing to close" : "back: " + action.Method.DeclaringType.Name + "." + action.Method.Name);
     }
 
-    // The screen as text: active objects, indented, with what each shows; empty leaves are left out.
+    // The screen as text: active objects, indented, with what each shows, the game's scripts on them
+    // and where the pitch's pieces are; objects with none of these under them are left out, and so
+    // are the kept managers unless asked for ("show GameManager").
     static void Show(string path)
     {
-        List<GameObject> roots = path.Length > 0 ? new List<GameObject> { Find(path) } : Engine.Roots;
+        List<GameObject> roots = path.Length > 0 ? new List<GameObject> { Find(path) } : Engine.Roots.FindAll(g => g != GameManager.instance.gameObject);
         var lines = new List<string>();
         foreach (GameObject go in roots)
-            if (go != null)
+            if (go != null && !go.activeInHierarchy)
+                lines.Add(PathOf(go) + " is not active");
+            else if (go != null)
                 Describe(go, 0, lines);
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ":");
         foreach (string l in lines)
@@ -334,7 +342,10 @@ static class Commands
         bool any = false;
         for (int i = 0; i < go.transform.childCount; i++)
             any |= Describe(go.transform.GetChild(i).gameObject, depth + 1, lines);
-        bool own = info != "" || Comps(go).Any(m => m.GetType().Assembly == Game);
+        bool ui = Comps(go).Any(c => c is UIRect), script = Comps(go).Any(c => c.GetType().Assembly == Game);
+        if (script && !ui && go.transform.root.GetComponent<UIRoot>() == null)
+            info += " at (" + go.transform.position.x.ToString("0.##", Inv) + ", " + go.transform.position.y.ToString("0.##", Inv) + ")";
+        bool own = info != "" || ui || script;
         if (own || any)
             lines.Insert(at, new string(' ', depth * 2) + go.name + info);
         return own || any;

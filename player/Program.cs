@@ -17,6 +17,8 @@ static class Program
         Console.WriteLine("web: " + (Environment.GetEnvironmentVariable("WWW_HOST") ?? "(WWW_HOST unset: the scripts' own hosts)"));
         SceneManager.RegisterScene("0-SplashScreen", SplashScene.Build);
         SceneManager.RegisterScene("1-Menu", MenuScene.Build);
+        SceneManager.RegisterScene("2-Tutorial", TutorialScene.Build);
+        SceneManager.RegisterScene("TestModels", TestModelsScene.Build);
         SceneManager.LoadScene("0-SplashScreen");
         Engine.Frame();
 

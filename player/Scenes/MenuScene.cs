@@ -53,9 +53,9 @@ static class MenuScene
         cardChest.widget = cardChest.gameObject.AddComponent<UIWidget>();
         panelMenu.panelInfoChest = Panel<PanelInfoChest>("PanelInfoChest", panelMenu.transform);
         panelMenu.panelInfoChest.buttonUnlock = Add<UIWidget>("ButtonUnlock", panelMenu.panelInfoChest.transform);
-        panelMenu.panelSettings = Panel<PanelSettings>("PanelSettings", panelMenu.transform);
-        panelMenu.panelSettings.panelCredits = Panel<PanelCredits>("PanelCredits", panelMenu.panelSettings.transform);
-        PanelPlayerLevel level = panelMenu.panelPlayerLevel = Panel<PanelPlayerLevel>("PanelPlayerLevel", panelMenu.transform);
+        panelMenu.panelSettings = Panel<PanelSettings>("PanelSettings", panelMenu.transform, false);
+        panelMenu.panelSettings.panelCredits = Panel<PanelCredits>("PanelCredits", panelMenu.panelSettings.transform, false);
+        PanelPlayerLevel level = panelMenu.panelPlayerLevel = Panel<PanelPlayerLevel>("PanelPlayerLevel", panelMenu.transform, false);
         level.buttonOk = global::Build.Obj("ButtonOK", level.transform);
         Text("Label", level.buttonOk.transform, "ButtonOK");
 
@@ -66,8 +66,12 @@ static class MenuScene
         PanelMenuTutorial tutorial = Tutorial(cam);
 
         MatchScene.Build(root.transform);
+        global::Build.Fill(root);
         root.SetActive(true);
-        Add<TutorialMenuDirector>("TutorialMenuDirector", null).panelMenuTutorial = tutorial;
+        // Woken after the overlay, which its Awake sets up.
+        GameObject director = global::Build.Obj("TutorialMenuDirector", null, false);
+        director.AddComponent<TutorialMenuDirector>().panelMenuTutorial = tutorial;
+        director.SetActive(true);
     }
 
     static T Add<T>(string name, Transform parent) where T : Component
@@ -75,9 +79,9 @@ static class MenuScene
         return global::Build.Add<T>(name, parent);
     }
 
-    static T Panel<T>(string name, Transform parent) where T : PanelTransitions
+    static T Panel<T>(string name, Transform parent, bool active = true) where T : PanelTransitions
     {
-        T panel = Add<T>(name, parent);
+        T panel = global::Build.Add<T>(name, parent, active);
         panel.panel = panel.gameObject.AddComponent<UIPanel>();
         return panel;
     }
@@ -247,7 +251,7 @@ static class MenuScene
         PanelCardStats stats = deck.panelCardStats = Panel<PanelCardStats>("PanelCardStats", modals);
         stats.cardItem = Card("CardItem", stats.transform);
         stats.geoModel = Add<UIGeoModel>("Model", stats.transform);
-        stats.levelUpCard = Add<LevelUpCard>("LevelUp", stats.transform);
+        stats.levelUpCard = global::Build.Add<LevelUpCard>("LevelUp", stats.transform, false);
         stats.levelUpCard.progress = Progress(stats.levelUpCard.transform);
         stats.buttonUpgrade = Add<UISprite>("ButtonUpgrade", stats.transform);
 
@@ -352,7 +356,7 @@ static class MenuScene
         profile.labLevel = Add<UILabel>("LabelLevel", profile.transform);
         Text("TitleFound", profile.transform, "InventaryFound");
         profile.labFounded = Add<UILabel>("LabelFound", profile.transform);
-        PanelNick nick = profile.panelNick = Panel<PanelNick>("PanelNick", profile.transform);
+        PanelNick nick = profile.panelNick = Panel<PanelNick>("PanelNick", profile.transform, false);
         nick.inputNick = Add<UIInput>("InputNick", nick.transform);
         nick.buttonSave = global::Build.Obj("ButtonSave", nick.transform);
         nick.buttonClose = global::Build.Obj("ButtonClose", nick.transform);
@@ -386,7 +390,7 @@ static class MenuScene
         PanelRanking ranking = match.panelRanking = Panel<PanelRanking>("PanelRanking", modals);
         ranking.rankItemPrefab = Add<RankItem>("RankItem", prefabs);
         ranking.rankItemPrefab.crest = MakeCrest("Crest", ranking.rankItemPrefab.transform);
-        match.panelNews = Panel<PanelNews>("PanelNews", modals);
+        match.panelNews = Panel<PanelNews>("PanelNews", modals, false);
         return match;
     }
 

@@ -34,6 +34,7 @@ static class SplashScene
         splash.labLoading = global::Build.Add<UILabel>("LabelTip", loading.transform);
         splash.labVer = global::Build.Add<UILabel>("LabelVersion", loading.transform);
         splash.timeSplash = 1.5f;
+        global::Build.Fill(root);
         root.SetActive(true);
     }
 
@@ -69,6 +70,7 @@ static class SplashScene
         dialog.button2 = global::Build.Obj("Button2", dialog.transform);
         dialog.labButton2 = global::Build.Add<UILabel>("Label", dialog.button2.transform);
         messages.panelMessagesPrefab = dialog;
+        global::Build.Fill(managers.gameObject);
         managers.gameObject.SetActive(true);
     }
 }
