@@ -14,7 +14,7 @@ using UnityEngine.SceneManagement;
 /// A PATH names objects from a root down ("UI Root/Camera/PanelMenu"); it may start at any object.
 /// Screen coordinates are pixels from the bottom left, as the gestures carry them.
 /// </summary>
-static class Commands
+public static class Commands
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static readonly Assembly Game = typeof(GameManager).Assembly;
@@ -95,6 +95,11 @@ static class Commands
     static void Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
+        if (dot < 1)
+        {
+            Console.WriteLine("error: call Type.Method [args]");
+            return;
+        }
         string typeName = target.Substring(0, dot), name = target.Substring(dot + 1);
         System.Type type = Game.GetTypes().Concat(typeof(Engine).Assembly.GetTypes())
             .FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
@@ -114,10 +119,10 @@ static class Commands
             ParameterInfo[] ps = m.GetParameters();
             if (m.Name != name || args.Length > ps.Length || ps.Skip(args.Length).Any(p => !p.HasDefaultValue))
                 continue;
-            object[] values = new object[ps.Length];
+            object[] values = ps.Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray();
             bool fits = true;
-            for (int i = 0; i < ps.Length && fits; i++)
-                fits = i < args.Length ? TryConvert(args[i], ps[i].ParameterType, out values[i]) : (values[i] = ps[i].DefaultValue) != null || true;
+            for (int i = 0; i < args.Length && fits; i++)
+                fits = TryConvert(args[i], ps[i].ParameterType, out values[i]);
             if (!fits)
                 continue;
             if (!m.IsStatic && obj == null)
@@ -215,6 +220,7 @@ static class Commands
         Vector2 from = w.Length >= 6 ? new Vector2(F(w[2]), F(w[3])) : ToScreen(go.transform.position);
         Vector2 to = w.Length >= 6 ? new Vector2(F(w[4]), F(w[5])) : new Vector2(F(w[2]), F(w[3]));
         var g = new DragGesture { StartSelection = go, StartPosition = from, Position = from, Phase = ContinuousGesturePhase.Started };
+        UICamera.currentTouch.pos = from;
         if (!Send(go, "OnDragGesture", g))
             return;
         for (int i = 1; i <= 5; i++)
@@ -301,18 +307,20 @@ static class Commands
         Console.WriteLine(action == null ? "back: nothing to close" : "back: " + action.Method.DeclaringType.Name + "." + action.Method.Name);
     }
 
-    // The screen as text: active objects, indented, with what each shows, the game's scripts on them
-    // and where the pitch's pieces are; objects with none of these under them are left out, and so
-    // are the kept managers unless asked for ("show GameManager").
+    // The screen as text: what is under each camera (or under PATH): active objects, indented, with
+    // what each shows, the game's scripts on them and where the pitch's pieces are; objects with
+    // none of these under them are left out.
     static void Show(string path)
     {
-        List<GameObject> roots = path.Length > 0 ? new List<GameObject> { Find(path) } : Engine.Roots.FindAll(g => g != GameManager.instance.gameObject);
         var lines = new List<string>();
-        foreach (GameObject go in roots)
-            if (go != null && !go.activeInHierarchy)
-                lines.Add(PathOf(go) + " is not active");
-            else if (go != null)
+        if (path.Length == 0)
+            foreach (GameObject root in Engine.Roots.FindAll(g => g.GetComponentsInChildren<Camera>().Length > 0))
+                Describe(root, 0, lines);
+        else if (Find(path) is GameObject go)
+            if (go.activeInHierarchy)
                 Describe(go, 0, lines);
+            else
+                lines.Add(PathOf(go) + " is not active");
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ":");
         foreach (string l in lines)
             Console.WriteLine(l);
@@ -323,7 +331,8 @@ static class Commands
         if (!go.activeInHierarchy)
             return false;
         string info = "";
-        foreach (Component c in Comps(go))
+        List<Component> comps = Comps(go).ToList();
+        foreach (Component c in comps)
         {
             if (c is UILabel label)
                 info += " \"" + label.text.Replace("\n", "\\n") + "\"";
@@ -342,7 +351,7 @@ static class Commands
         bool any = false;
         for (int i = 0; i < go.transform.childCount; i++)
             any |= Describe(go.transform.GetChild(i).gameObject, depth + 1, lines);
-        bool ui = Comps(go).Any(c => c is UIRect), script = Comps(go).Any(c => c.GetType().Assembly == Game);
+        bool ui = comps.Any(c => c is UIRect), script = comps.Any(c => c.GetType().Assembly == Game);
         if (script && !ui && go.transform.root.GetComponent<UIRoot>() == null)
             info += " at (" + go.transform.position.x.ToString("0.##", Inv) + ", " + go.transform.position.y.ToString("0.##", Inv) + ")";
         bool own = info != "" || ui || script;

@@ -9,16 +9,22 @@ using UnityEngine.SceneManagement;
 /// their own settings: PLAYER_DATA (saved data), WWW_HOST (web server), FB_USER_ID, FB_USER_NAME,
 /// FB_FRIENDS and GAME_SERVICES_ID (who is signed in).
 /// </summary>
-static class Program
+public static class Program
 {
-    static void Main()
+    /// <summary>The scenes by the names the scripts load (tests register them through this too).</summary>
+    public static void RegisterScenes()
     {
-        Console.WriteLine("data: " + Application.persistentDataPath);
-        Console.WriteLine("web: " + (Environment.GetEnvironmentVariable("WWW_HOST") ?? "(WWW_HOST unset: the scripts' own hosts)"));
         SceneManager.RegisterScene("0-SplashScreen", SplashScene.Build);
         SceneManager.RegisterScene("1-Menu", MenuScene.Build);
         SceneManager.RegisterScene("2-Tutorial", TutorialScene.Build);
         SceneManager.RegisterScene("TestModels", TestModelsScene.Build);
+    }
+
+    static void Main()
+    {
+        Console.WriteLine("data: " + Application.persistentDataPath);
+        Console.WriteLine("web: " + (Environment.GetEnvironmentVariable("WWW_HOST") ?? "(WWW_HOST unset: the scripts' own hosts)"));
+        RegisterScenes();
         SceneManager.LoadScene("0-SplashScreen");
         Engine.Frame();
 

@@ -5,8 +5,9 @@ using UnityEngine;
 /// Scene "1-Menu": the menu's UI under "UI Root/Camera" (top bar, the five screens side by side,
 /// bottom bar, the panels they open, the menu tutorial), then the match objects (MatchScene) and
 /// the tutorial director. Each object carries the game's components; the references between them
-/// and the sized lists the scripts index are set here, before the scene wakes. Fields of engine
-/// types left empty get a blank object from the engine stand-in, named after the field.
+/// and the sized lists the scripts index are set here, before the scene wakes; the references of
+/// engine types left empty get a blank object named after the field (Build.Fill). Panels a script
+/// only ever shows start hidden; prefabs wait under the inactive "Prefabs".
 /// </summary>
 static class MenuScene
 {
@@ -96,11 +97,11 @@ static class MenuScene
         return label;
     }
 
-    static List<T> Items<T>(Transform parent, string name, int count, System.Func<string, Transform, T> make)
+    static List<T> Items<T>(int count, System.Func<int, T> make)
     {
         var list = new List<T>();
         for (int i = 0; i < count; i++)
-            list.Add(make(name + i, parent));
+            list.Add(make(i));
         return list;
     }
 
@@ -227,9 +228,9 @@ static class MenuScene
     static PanelDeck Deck(Transform parent, Transform modals)
     {
         PanelDeck panel = Add<PanelDeck>("ContainerDeck", parent);
-        panel.listButtonsDeck = Items(panel.transform, "ButtonDeck", Decks, (n, p) =>
+        panel.listButtonsDeck = Items(Decks, i =>
         {
-            ButtonDeck button = Add<ButtonDeck>(n, p);
+            ButtonDeck button = Add<ButtonDeck>("ButtonDeck" + i, panel.transform);
             button.crest = MakeCrest("Crest", button.transform);
             return button;
         });
@@ -238,7 +239,7 @@ static class MenuScene
         panel.buttonSelectAlignment = Option("ButtonAlignment", panel.transform, Structs.ButtonSelectDeck.cartas_equipacion);
 
         ContainerDeck deck = panel.containerDeck = Add<ContainerDeck>("Deck", panel.transform);
-        deck.listCardsDeck = Items(deck.transform, "Card", DeckCards, Card);
+        deck.listCardsDeck = Items(DeckCards, i => Card("Card" + i, deck.transform));
         deck.collectionCardsContainer = global::Build.Obj("Collection", deck.transform);
         deck.tableCards = Add<UITable>("Table", deck.collectionCardsContainer.transform);
         deck.changeCardContainer = global::Build.Obj("Change", deck.transform);
@@ -257,33 +258,33 @@ static class MenuScene
 
         ContainerCrest crest = panel.containerCrest = Add<ContainerCrest>("Crest", panel.transform);
         crest.crest = MakeCrest("Crest", crest.transform);
-        crest.listCrestColor = Items(crest.transform, "Color", CrestColors, (n, p) =>
+        crest.listCrestColor = Items(CrestColors, i =>
         {
-            CrestColor item = Add<CrestColor>(n, p);
-            item.idColor = int.Parse(n.Substring(5));
+            CrestColor item = Add<CrestColor>("Color" + i, crest.transform);
+            item.idColor = i;
             return item;
         });
-        crest.listCrestPattern = Items(crest.transform, "Pattern", CrestPatterns, (n, p) =>
+        crest.listCrestPattern = Items(CrestPatterns, i =>
         {
-            CrestPattern item = Add<CrestPattern>(n, p);
-            item.idPattern = int.Parse(n.Substring(7));
+            CrestPattern item = Add<CrestPattern>("Pattern" + i, crest.transform);
+            item.idPattern = i;
             return item;
         });
-        crest.listCrestDetail = Items(crest.transform, "Detail", CrestDetails, (n, p) =>
+        crest.listCrestDetail = Items(CrestDetails, i =>
         {
-            CrestDetail item = Add<CrestDetail>(n, p);
-            item.idDetail = int.Parse(n.Substring(6));
+            CrestDetail item = Add<CrestDetail>("Detail" + i, crest.transform);
+            item.idDetail = i;
             return item;
         });
 
         ContainerAlignment align = panel.containerAlingment = Add<ContainerAlignment>("Alignment", panel.transform);
-        align.listAlignmentScroll = Items(align.transform, "Alignment", Alignments, (n, p) =>
+        align.listAlignmentScroll = Items(Alignments, i =>
         {
-            AlignmentScroll item = Add<AlignmentScroll>(n, p);
-            item.idAlignment = int.Parse(n.Substring(9));
+            AlignmentScroll item = Add<AlignmentScroll>("Alignment" + i, align.transform);
+            item.idAlignment = i;
             return item;
         });
-        align.listCapPos = Items(align.transform, "Cap", 5, (n, p) => global::Build.Obj(n, p).transform);
+        align.listCapPos = Items(5, i => global::Build.Obj("Cap" + i, align.transform).transform);
         align.factorPos = 10f;
         align.timeReposition = 0.3f;
         return panel;
@@ -325,13 +326,13 @@ static class MenuScene
         goal.labOpen = Add<UILabel>("LabelOpen", goal.transform);
         goal.goalsElements = global::Build.Obj("Goals", goal.transform);
         goal.labGoals = Add<UILabel>("LabelGoals", goal.goalsElements.transform);
-        goal.listGoals = Items(goal.goalsElements.transform, "Goal", 10, (n, p) => Add<UISprite>(n, p).gameObject);
+        goal.listGoals = Items(10, i => Add<UISprite>("Goal" + i, goal.goalsElements.transform).gameObject);
         goal.timeContainer = global::Build.Obj("Time", goal.transform);
         goal.labTimeChest = Add<UILabel>("LabelTime", goal.timeContainer.transform);
         goal.fxBarFull = Fx(goal.transform);
-        match.listChestSlots = Items(match.transform, "ChestSlot", 4, (n, p) =>
+        match.listChestSlots = Items(4, i =>
         {
-            ChestSlot slot = Add<ChestSlot>(n, p);
+            ChestSlot slot = Add<ChestSlot>("ChestSlot" + i, match.transform);
             slot.chest = global::Build.Obj("Chest", slot.transform);
             slot.chestTexture = Add<UITexture>("Texture", slot.chest.transform);
             foreach (string label in new[] { "Time", "Hours", "Open", "TapToUnlock", "Arena" })
@@ -351,7 +352,7 @@ static class MenuScene
 
         PanelProfile profile = match.panelProfile = Panel<PanelProfile>("PanelProfile", modals);
         profile.crest = MakeCrest("Crest", profile.transform);
-        profile.listCardsDeck = Items(profile.transform, "Card", DeckCards, Card);
+        profile.listCardsDeck = Items(DeckCards, i => Card("Card" + i, profile.transform));
         Text("TitleLevel", profile.transform, "InventaryLevelLabel");
         profile.labLevel = Add<UILabel>("LabelLevel", profile.transform);
         Text("TitleFound", profile.transform, "InventaryFound");
@@ -376,9 +377,9 @@ static class MenuScene
 
         PanelArenaScroll arenas = match.panelArenaScroll = Panel<PanelArenaScroll>("PanelArenaScroll", modals);
         CardItem stadiumCard = Card("CardStadium", prefabs);
-        arenas.listStadiums = Items(arenas.transform, "Stadium", Stadiums, (n, p) =>
+        arenas.listStadiums = Items(Stadiums, i =>
         {
-            StadiumItem stadium = Add<StadiumItem>(n, p);
+            StadiumItem stadium = Add<StadiumItem>("Stadium" + i, arenas.transform);
             stadium.cardItemPrefab = stadiumCard;
             stadium.labName = Add<UILabel>("LabelName", stadium.transform);
             stadium.labStadiumNumber = Add<UILabel>("LabelNumber", stadium.transform);
