@@ -91,7 +91,8 @@ public static class Commands
         return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
     }
 
-    // As a button wired in the editor: a public method of the active instance of the type.
+    // As a button wired in the editor: a public method of the active instance of the type; an
+    // argument "null" passes none (no callback, for instance).
     static void Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
@@ -157,7 +158,8 @@ public static class Commands
         value = null;
         try
         {
-            if (t == typeof(string)) value = s;
+            if (s == "null" && !t.IsValueType) value = null;
+            else if (t == typeof(string)) value = s;
             else if (t.IsEnum) value = Enum.Parse(t, s, true);
             else if (t == typeof(bool)) value = bool.Parse(s);
             else value = Convert.ChangeType(s, t, Inv);
@@ -211,7 +213,8 @@ public static class Commands
     static float F(string s) => float.Parse(s, Inv);
 
     // A finger dragged from one screen point to another over a few frames (from the object when
-    // no start is given), as the drag gesture reports it to the object it began on.
+    // no start is given), as the drag gesture reports it to the object it began on, or as NGUI's
+    // OnDrag(delta) to an object taking that.
     static void Drag(string[] w)
     {
         GameObject go = Find(w[1]);
@@ -220,16 +223,18 @@ public static class Commands
         Vector2 from = w.Length >= 6 ? new Vector2(F(w[2]), F(w[3])) : ToScreen(go.transform.position);
         Vector2 to = w.Length >= 6 ? new Vector2(F(w[4]), F(w[5])) : new Vector2(F(w[2]), F(w[3]));
         var g = new DragGesture { StartSelection = go, StartPosition = from, Position = from, Phase = ContinuousGesturePhase.Started };
+        bool ngui = Comps(go).Any(c => c.GetType().GetMethod("OnDrag", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
         UICamera.currentTouch.pos = from;
-        if (!Send(go, "OnDragGesture", g))
+        if (!(ngui ? Send(go, "OnDrag", Vector2.zero) : Send(go, "OnDragGesture", g)))
             return;
         for (int i = 1; i <= 5; i++)
         {
             Engine.Frame();
+            Vector2 last = g.Position;
             g.Position = Vector2.Lerp(from, to, i / 5f);
             g.Phase = i < 5 ? ContinuousGesturePhase.Updated : ContinuousGesturePhase.Ended;
             UICamera.currentTouch.pos = g.Position;
-            go.SendMessage("OnDragGesture", g, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage(ngui ? "OnDrag" : "OnDragGesture", ngui ? (object)(g.Position - last) : g, SendMessageOptions.DontRequireReceiver);
         }
         Console.WriteLine("dragged " + PathOf(go) + " from " + from + " to " + to);
     }
@@ -326,6 +331,12 @@ public static class Commands
             Console.WriteLine(l);
     }
 
+    // A sprite's tint other than white, as " #RRGGBB".
+    static string Tint(Color c)
+    {
+        return c.r + c.g + c.b >= 3f ? "" : " #" + string.Concat(new[] { c.r, c.g, c.b }.Select(v => Mathf.RoundToInt(v * 255).ToString("X2")));
+    }
+
     static bool Describe(GameObject go, int depth, List<string> lines)
     {
         if (!go.activeInHierarchy)
@@ -336,14 +347,16 @@ public static class Commands
         {
             if (c is UILabel label)
                 info += " \"" + label.text.Replace("\n", "\\n") + "\"";
-            else if (c is UISprite sprite && sprite.spriteName != "")
-                info += " [" + sprite.spriteName + "]";
+            else if (c is UISprite sprite && (sprite.spriteName != "" || Tint(sprite.color) != ""))
+                info += " [" + sprite.spriteName + "]" + Tint(sprite.color);
             else if (c is UITexture texture && texture.mainTexture != null)
-                info += " <" + texture.mainTexture.name + ">";
+                info += " <" + texture.mainTexture.name + ">" + (texture.color.Equals(Color.gray) ? " grey" : "");
             else if (c is UIProgressBar bar)
                 info += " " + Mathf.RoundToInt(bar.value * 100) + "%";
             else if (c is UIInput input)
                 info += " input \"" + input.value + "\"";
+            else if (c is CharacterAnimator anim)
+                info += " (CharacterAnimator " + anim.currentAnimation + ", turned " + go.transform.localEulerAngles.y.ToString("0", Inv) + ")";
             else if (c is MonoBehaviour && c.GetType().Assembly == Game && c.GetType().Name != go.name)
                 info += " (" + c.GetType().Name + ")";
         }

@@ -443,7 +443,7 @@ public class AnalyticsManager : MonoBehaviour
             {
                 product.AddVirtualCurrency("GOLD", "GRIND", GameManager.instance.chestsManager.currentRewards[i].amountReward);
             }
-            else if (GameManager.instance.chestsManager.currentRewards[i].rewardType.Equals(Structs.RewardType.Coins))
+            else if (GameManager.instance.chestsManager.currentRewards[i].rewardType.Equals(Structs.RewardType.Gems))
             {
                 product.AddVirtualCurrency("GEM", "PREMIUM", GameManager.instance.chestsManager.currentRewards[i].amountReward);
             }

@@ -35,7 +35,10 @@ public class ChestSlot : MonoBehaviour
 	}
 
 	void DoUpdate(){
-		if (chestState == Structs.ChestState.Opening && !isToOpen){
+		// A locked chest follows the other slots: its invitation shows while none is counting down.
+		if (chestState == Structs.ChestState.Locked){
+			CheckTapToUnlock();
+		}else if (chestState == Structs.ChestState.Opening && !isToOpen){
 			TimeSpan diffTimeOpen = timeToOpen - GameManager.instance.gameVersionManager.currentTime;
 			if (diffTimeOpen.Ticks <= 0){
 				SetDesign();

@@ -76,11 +76,11 @@ public static class EventsManager
 	public static void CastFacebookConnected() { if (OnFacebookConnected != null) OnFacebookConnected(); }
 
 	/// <summary>
-	/// Drops every subscriber of every event.
+	/// Drops every subscriber of every event but the frame's update, which the managers kept across
+	/// scenes (the player's save, the game clock) subscribe to before the splash clears the rest.
 	/// </summary>
 	public static void ClearAllEvents()
 	{
-		OnUpdate = null;
 		OnFixedUpdate = null;
 		OnBeginTurn = null;
 		OnEndTurn = null;

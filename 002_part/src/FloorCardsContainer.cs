@@ -116,10 +116,8 @@ public class FloorCardsContainer : MonoBehaviour
                         {
                             if (SpellsBank.instance.GetSpell(cardSpell.idCard).CheckPlayer(cap))
                             {
-                                // A non-area spell adds a piece only when the previous pass ended
-                                // with exactly one target, so with an empty list it highlights
-                                // nothing.
-                                if ((cardSpell.target == Structs.SpellAmountTarget.Area) || (listCapsAffected.Count == 1))
+                                // A non-area spell takes only the first piece under it.
+                                if ((cardSpell.target == Structs.SpellAmountTarget.Area) || (listCaps.Count == 0))
                                 {
                                     listCaps.Add(cap);
                                     cap.capParticles.DoSumonable();

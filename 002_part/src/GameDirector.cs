@@ -394,18 +394,17 @@ public class GameDirector : Photon.MonoBehaviour
       yield return new WaitForSeconds(.1f);
       GameManager.instance.punSoccerDeterministic.StopPhysics();
       gameScene.Restart();
-      // FinishTurn raises numberCurrentTurn, so for a valid goal the check below is always above
-      // zero. After an invalid goal, isGoal resets the count to zero at the next BeginTurn.
+      // FinishTurn raises numberCurrentTurn, so a valid goal leaves it above one. After an invalid
+      // goal, isGoal resets the count to zero at the next BeginTurn.
       FinishTurn();
-      if (numberCurrentTurn > 0)
+      if (numberCurrentTurn > 1)
       {
-        // listPlayers index 0 is taken as our team and 1 as the opponent, and they swap when the
-        // opponent scored.
-        int teamMe = 0, teamOpp = 1;
+        // The scoring team and the other, as indexes of listPlayers.
+        int teamMe = gameScene.listPlayers.IndexOf(gameScene.playerMe), teamOpp = 1 - teamMe;
         if (isMeGoal == false)
         {
-          teamMe = 1;
-          teamOpp = 0;
+          teamMe = teamOpp;
+          teamOpp = 1 - teamMe;
         }
         foreach (CapController capC in gameScene.listPlayers[teamMe].listCaps)
         {

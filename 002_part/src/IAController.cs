@@ -19,6 +19,9 @@ public class IAController : MonoBehaviour
 	{
 		GameManager.instance.iaController = this;
 		player = GameManager.instance.gameDirector.gameScene.playerOpp;
+		// The computer's deck in the room, as a second player would write it: the player's own.
+		CardsManager cards = GameManager.instance.playerManager.cardsManager;
+		GameManager.instance.networkDirector.SetupDeckCard(player.IDPlayer, GameManager.instance.gameDirector.panelGame.uiCardGameManager.listDeck.ConvertAll(c => cards.GetCardPlayer(c.ID)).ToArray());
 	}
 
 	public void BeginTurn()
@@ -81,9 +84,9 @@ public class IAController : MonoBehaviour
 			yield break;
 		}
 
+		// Always at full force, so the same pitch gives the same shot.
 		GameInfoManager.GameplayStat gameplay = GameManager.instance.gameInfoManager.gameplayStat;
-		float force = Mathf.Clamp(Random.Range(0.7f, 1f) * gameplay.maxRangeShoot, gameplay.minRangeShoot, gameplay.maxRangeShoot);
-		Vector2 shotDirection = FenvotiaUtils.RoundVector(aim.normalized * force);
+		Vector2 shotDirection = FenvotiaUtils.RoundVector(aim.normalized * gameplay.maxRangeShoot);
 		shooter.capDirection.UpdateLastRotation(shotDirection, CapDirection.RotationSpeed.Fast);
 		shooter.ShotWithDrag(shotDirection);
 	}

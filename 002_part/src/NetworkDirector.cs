@@ -445,7 +445,7 @@ public class NetworkDirector : PunBehaviour {
                         }
                         else
                         {
-                            goalsToAdd = GameManager.instance.gameDirector.gameScene.playerOpp.goals - GameManager.instance.gameDirector.gameScene.playerMe.goals;
+                            goalsToAdd = GameManager.instance.gameDirector.gameScene.playerOpp.goals - GameManager.instance.gameDirector.gameScene.playerMe.goals + 1;
                         }
                         GameManager.instance.gameDirector.gameScene.playerMe.goals += goalsToAdd;
                         GameManager.instance.playerManager.pStats_goal_favor += goalsToAdd;
@@ -744,7 +744,7 @@ public class NetworkDirector : PunBehaviour {
     public KeyValuePair<int, int> GetCardDeck(int idPlayer, int orderCard)
     {
 
-        return new KeyValuePair<int,int>((int)PhotonNetwork.room.CustomProperties["p" + idPlayer + "c" + orderCard],1);
+        return new KeyValuePair<int,int>((int)PhotonNetwork.room.CustomProperties["p" + idPlayer + "c" + orderCard], (int)PhotonNetwork.room.CustomProperties["p" + idPlayer + "c" + orderCard + "L"]);
     }
     #endregion
 }

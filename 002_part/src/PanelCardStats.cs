@@ -184,8 +184,7 @@ public class PanelCardStats : PanelTransitions
 
         levelUpCard.Hide();
 
-        // Cards already at the rarity's max level hide the upgrade block, and canUpgrade keeps its
-        // previous value.
+        // Cards already at the rarity's max level hide the upgrade block and show no gains.
         if (cardPlayer.level < GameManager.instance.gameInfoManager.GetMaxLevelByRarity(cardStat.cardRarity))
         {
             amountCards = cardPlayer.amountCards;
@@ -215,6 +214,7 @@ public class PanelCardStats : PanelTransitions
         else
         {
             containerUpgrade.gameObject.SetActive(false);
+            canUpgrade = false;
         }
         // Skill icon sprites follow the pattern "Spr_Card" + two-digit id + "_SkillNN", e.g. id 3
         // gives "Spr_Card03_Skill01".
@@ -381,9 +381,7 @@ public class PanelCardStats : PanelTransitions
 
             if (spellStat.type != Structs.SpellType.InstantAction)
             {
-                // Turns count as a gain only when the next level has more turns than the current
-                // one.
-                if (canUpgrade && spellStatNextLevel.turns > spellStat.turns)
+                if (canUpgrade && spellStatNextLevel.turns > 0)
                 {
                     labTurns.text = spellStat.turns + " [FFDA2DFF]+" + spellStatNextLevel.turns + "[-]";
                     levelUpCard.AddStat(labTurns, Mathf.RoundToInt(spellStat.turns), Mathf.RoundToInt(spellStatNextLevel.turns));

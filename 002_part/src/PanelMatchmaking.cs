@@ -281,7 +281,7 @@ public class PanelMatchmaking : PanelTransitions
 
 	private IEnumerator WaitFBOppImage()
 	{
-		while (GameManager.instance.facebookDirector.imageFBOpp != null)
+		while (GameManager.instance.facebookDirector.imageFBOpp == null)
 		{
 			yield return null;
 		}

@@ -62,16 +62,13 @@ public class PanelMessages : PanelTransitions
         Hide();
     }
 
-    /// <summary>
-    /// Unlike ButtonOK and Button2, this button does not hide the dialog; its callback is
-    /// responsible for any closing.
-    /// </summary>
     public void Button1()
     {
         if (onClick1 != null)
         {
             onClick1();
         }
+        Hide();
     }
 
     public void Button2()

@@ -69,8 +69,9 @@ public class PanelNick : PanelTransitions
         // centering.
         scrollFlags.centerOnChild = null;
 
-        // The default nickname "player" must be edited before Save can appear.
-        needChangeName = inputNick.value.Equals("player");
+        // The default nickname ("Player", in any case, as PanelMatch tests it) must be edited
+        // before Save can appear.
+        needChangeName = inputNick.value.ToLower().Equals("player");
     }
 
     public override void Show(float delay = 0)

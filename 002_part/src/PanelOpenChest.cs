@@ -295,8 +295,6 @@ public class PanelOpenChest : PanelTransitions
 
 		SetRewardInfo(reward);
 
-		this.fxNewCard.Stop();
-
 		TweenAlpha.Begin(this.labNewCard.gameObject, 0.5f, 1, 0);
 		TweenAlpha.Begin(this.labNameCard.gameObject, 0.5f, 1, 0);
 		TweenAlpha.Begin(this.labRarityCard.gameObject, 0.5f, 1, 0.2f);

@@ -134,12 +134,12 @@ public class PanelRanking : PanelTransitions
         scrollRankFriends.panel.alpha = 0;
 
         // Scroll to the player's row when at least four rows from either end; near the bottom,
-        // lock on the fourth-from-last row so the list does not scroll past its end. A player in
-        // the first four rows stays at the top.
+        // lock on the fourth-from-last row (the first, with fewer than four) so the list does not
+        // scroll past its end. A player in the first four rows stays at the top.
         if (idRankMeGlobal >= 4 && idRankMeGlobal <= GameManager.instance.rankingManager.rankGlobal.Count - 4)
             SpringPanel.Begin(scrollRankGlobal.gameObject, new Vector3(0, -listRankGlobal[idRankMeGlobal].transform.localPosition.y + scrollRankGlobal.panel.baseClipRegion.y, 0), 8);
         else if (idRankMeGlobal >= GameManager.instance.rankingManager.rankGlobal.Count - 4)
-            SpringPanel.Begin(scrollRankGlobal.gameObject, new Vector3(0, -listRankGlobal[GameManager.instance.rankingManager.rankGlobal.Count - 4].transform.localPosition.y + scrollRankGlobal.panel.baseClipRegion.y, 0), 8);
+            SpringPanel.Begin(scrollRankGlobal.gameObject, new Vector3(0, -listRankGlobal[System.Math.Max(0, GameManager.instance.rankingManager.rankGlobal.Count - 4)].transform.localPosition.y + scrollRankGlobal.panel.baseClipRegion.y, 0), 8);
     }
     
 
@@ -216,7 +216,7 @@ public class PanelRanking : PanelTransitions
             if (idRankMeGlobal >= 4 && idRankMeGlobal <= GameManager.instance.rankingManager.rankGlobal.Count - 4)
                 SpringPanel.Begin(scrollRankGlobal.gameObject, new Vector3(0, -listRankGlobal[idRankMeGlobal].transform.localPosition.y + scrollRankGlobal.panel.baseClipRegion.y, 0), 8);
             else if (idRankMeGlobal >= GameManager.instance.rankingManager.rankGlobal.Count - 4)
-                SpringPanel.Begin(scrollRankGlobal.gameObject, new Vector3(0, -listRankGlobal[GameManager.instance.rankingManager.rankGlobal.Count - 4].transform.localPosition.y + scrollRankGlobal.panel.baseClipRegion.y, 0), 8);
+                SpringPanel.Begin(scrollRankGlobal.gameObject, new Vector3(0, -listRankGlobal[System.Math.Max(0, GameManager.instance.rankingManager.rankGlobal.Count - 4)].transform.localPosition.y + scrollRankGlobal.panel.baseClipRegion.y, 0), 8);
         }
     }
 
@@ -233,7 +233,7 @@ public class PanelRanking : PanelTransitions
             if (idRankMeLocale >= 4 && idRankMeLocale <= GameManager.instance.rankingManager.rankLocale.Count - 4)
                 SpringPanel.Begin(scrollRankLocal.gameObject, new Vector3(0, -listRankLocal[idRankMeLocale].transform.localPosition.y + scrollRankLocal.panel.baseClipRegion.y, 0), 8);
             else if (idRankMeLocale >= GameManager.instance.rankingManager.rankLocale.Count - 4)
-                SpringPanel.Begin(scrollRankLocal.gameObject, new Vector3(0, -listRankLocal[GameManager.instance.rankingManager.rankLocale.Count - 4].transform.localPosition.y + scrollRankLocal.panel.baseClipRegion.y, 0), 8);
+                SpringPanel.Begin(scrollRankLocal.gameObject, new Vector3(0, -listRankLocal[System.Math.Max(0, GameManager.instance.rankingManager.rankLocale.Count - 4)].transform.localPosition.y + scrollRankLocal.panel.baseClipRegion.y, 0), 8);
         }
     }
 

@@ -98,7 +98,7 @@ public class PanelShowResources : MonoBehaviour
 
 		ResourceAnimation resData = listResourcesType[idType];
 
-		int amount = Mathf.RoundToInt((float)realAmount / (float)resData.amount);
+		int amount = realAmount / resData.amount;
 		int totalAmount = resData.amount;
 
 		if (idType == 0 && realAmount < resData.amount)
@@ -165,7 +165,7 @@ public class PanelShowResources : MonoBehaviour
 			{
 				res.ApplyAmount();
 
-				coinsPool.Release(res);
+				(typeResource == Structs.ResourcesAnimated.Coins ? coinsPool : typeResource == Structs.ResourcesAnimated.Gems ? gemsPool : typeResource == Structs.ResourcesAnimated.Exp ? expPool : goalsPool).Release(res);
 				res.gameObject.SetActive(false);
 
 				if (typeResource == Structs.ResourcesAnimated.Coins)

@@ -197,7 +197,7 @@ public class ShopBaseContent : MonoBehaviour
 				card.amountCards += c.amount;
 				GameManager.instance.playerManager.UpdateCardAmount(card);
                 PersistentDataObject.instance.SetString(STRING_PARAMS.itemName, GameManager.instance.gameInfoManager.listCards[card.idCard].cardName);
-                PersistentDataObject.instance.SetString(STRING_PARAMS.itemRarity, GameManager.instance.gameInfoManager.listCards[card.idCard].cardName);
+                PersistentDataObject.instance.SetString(STRING_PARAMS.itemRarity, GameManager.instance.gameInfoManager.listCards[card.idCard].cardRarity.ToString());
                 EventsManager.CastChangeCardPlayer(card);
                 PersistentDataObject.instance.SetInt(INT_PARAMS.productAmount, c.amount);
                 if (listContent.Count == 1)

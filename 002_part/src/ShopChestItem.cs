@@ -46,8 +46,8 @@ public class ShopChestItem : ShopBaseContent
 
         labCost.text = costAmount.ToString();
         iconCost.gameObject.SetActive(costType != Structs.ShopCostType.Money);
-        // Title key plus the chest type as two digits, for example type 3 gives "03".
-        labTitle.text = SmartLocalization.LanguageManager.Instance.GetTextValue("TiendaCaja") + content.idType.ToString("D2");
+        // The title key ends in the chest type as two digits, for example type 3 gives "TiendaCaja03".
+        labTitle.text = SmartLocalization.LanguageManager.Instance.GetTextValue("TiendaCaja" + content.idType.ToString("D2"));
         if (GameManager.instance.playerManager.pStadium == 0)
         {
             labArena.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Tutorial");

@@ -229,7 +229,7 @@ public class UICardGameManager : MonoBehaviour
         }
         for (int i = 0; i < cardsDeck; i++)
         {
-            KeyValuePair<int, int> card = GameManager.instance.networkDirector.GetCardDeck(GameManager.instance.networkDirector.myPlayerID, i);
+            KeyValuePair<int, int> card = GameManager.instance.networkDirector.GetCardDeck(GameManager.instance.networkDirector.oppPlayerID, i);
             stringDeckCardsEnemy += GameManager.instance.gameInfoManager.listCards[ card.Key ].cardName + ":" + card.Value;
             sumElixirEnemy += GameManager.instance.gameInfoManager.listCards[ card.Key ].costElixir;
         }

@@ -11,7 +11,7 @@ using UnityEngine;
 /// </summary>
 static class MenuScene
 {
-    const int DeckCards = 8, Decks = 3, Stadiums = 5, Alignments = 4, CrestColors = 9, CrestPatterns = 10, CrestDetails = 12, Flags = 197;
+    const int DeckCards = 8, Decks = 3, Stadiums = 5, Alignments = 4, CrestColors = 9, CrestPatterns = 10, CrestDetails = 12, Flags = 197, RankRows = 20;
 
     static Transform prefabs;
 
@@ -50,12 +50,17 @@ static class MenuScene
         bottom.buttonEvents = Bottom("ButtonEvents", bottom.transform, Structs.MainScreens.eventos);
 
         panelMenu.panelOpenChest = Panel<PanelOpenChest>("PanelOpenChest", panelMenu.transform);
+        // It fades out, staying active through the close that starts the tutorial's next phase.
+        panelMenu.panelOpenChest.type = PanelTransitions.TypeTransitions.Fade;
+        panelMenu.panelOpenChest.FadeTime = 0.3f;
         CardChest cardChest = panelMenu.panelOpenChest.cardChestPrefab = Add<CardChest>("CardChest", prefabs);
         cardChest.widget = cardChest.gameObject.AddComponent<UIWidget>();
         panelMenu.panelInfoChest = Panel<PanelInfoChest>("PanelInfoChest", panelMenu.transform);
         panelMenu.panelInfoChest.buttonUnlock = Add<UIWidget>("ButtonUnlock", panelMenu.panelInfoChest.transform);
         panelMenu.panelSettings = Panel<PanelSettings>("PanelSettings", panelMenu.transform, false);
-        panelMenu.panelSettings.panelCredits = Panel<PanelCredits>("PanelCredits", panelMenu.panelSettings.transform, false);
+        PanelCredits credits = panelMenu.panelSettings.panelCredits = Panel<PanelCredits>("PanelCredits", panelMenu.panelSettings.transform, false);
+        credits.speed = 2;
+        credits.limitMove = 3000;
         PanelPlayerLevel level = panelMenu.panelPlayerLevel = Panel<PanelPlayerLevel>("PanelPlayerLevel", panelMenu.transform, false);
         level.buttonOk = global::Build.Obj("ButtonOK", level.transform);
         Text("Label", level.buttonOk.transform, "ButtonOK");
@@ -134,7 +139,20 @@ static class MenuScene
         card.labElixir = Add<UILabel>("LabelElixir", card.transform);
         card.labLevel = Add<UILabel>("LabelLevel", card.transform);
         card.progressCard = Progress(card.transform);
+        card.containerButtons = global::Build.Obj("Buttons", card.transform);
+        Wire<UIWidget>("ButtonInfo", card.containerButtons.transform, card, "OnButtonInfo");
+        card.buttonUse = Wire<UIWidget>("ButtonUse", card.containerButtons.transform, card, "OnButtonUse").gameObject;
         return card;
+    }
+
+    // A button whose click calls method on target's object.
+    static T Wire<T>(string name, Transform parent, Component target, string method) where T : Component
+    {
+        T button = Add<T>(name, parent);
+        ButtonWire wire = button.gameObject.AddComponent<ButtonWire>();
+        wire.target = target.gameObject;
+        wire.method = method;
+        return button;
     }
 
     static Crest MakeCrest(string name, Transform parent, bool player = false)
@@ -151,7 +169,7 @@ static class MenuScene
         return button;
     }
 
-    // The shop: the welcome offer, six daily cards, chests, and gem and gold packs.
+    // The shop: the welcome offer, the daily offers (five cards and a line-up), chests, and gem and gold packs.
     static PanelShop Shop(Transform parent)
     {
         PanelShop shop = Add<PanelShop>("ContainerShop", parent);
@@ -165,14 +183,14 @@ static class MenuScene
         Content(welcome, Structs.ShopContentType.Gems, 0, 100);
         for (int i = 0; i < 6; i++)
         {
-            ShopItemContent daily = Item<ShopItemContent>("Daily" + i, table, Structs.ShopOffers.Daily, Structs.ShopCostType.Coins, 0, PurchaseDirector.PurchaseItems.Card1, shop);
+            ShopItemContent daily = Item<ShopItemContent>("Daily" + i, table, Structs.ShopOffers.Daily, Structs.ShopCostType.Coins, 0, PurchaseDirector.PurchaseItems.Card1 + i, shop);
             daily.idOrder = i;
             daily.labName = Add<UILabel>("LabelName", daily.transform);
             daily.labSurname = Add<UILabel>("LabelRarity", daily.transform);
             daily.labAmount = Add<UILabel>("LabelAmount", daily.transform);
             daily.labCost = Add<UILabel>("LabelCost", daily.transform);
             daily.progressCard = Progress(daily.transform);
-            Content(daily, Structs.ShopContentType.Card, 0, 0);
+            Content(daily, i < 5 ? Structs.ShopContentType.Card : Structs.ShopContentType.Alignment, 0, 0);
         }
         Structs.ChestType[] chests = { Structs.ChestType.Magic, Structs.ChestType.Gigantic, Structs.ChestType.SuperMagic };
         for (int i = 0; i < chests.Length; i++)
@@ -253,8 +271,14 @@ static class MenuScene
         stats.cardItem = Card("CardItem", stats.transform);
         stats.geoModel = Add<UIGeoModel>("Model", stats.transform);
         stats.levelUpCard = global::Build.Add<LevelUpCard>("LevelUp", stats.transform, false);
-        stats.levelUpCard.progress = Progress(stats.levelUpCard.transform);
-        stats.buttonUpgrade = Add<UISprite>("ButtonUpgrade", stats.transform);
+        stats.levelUpCard.progress = stats.cardItem.progressCard;
+        stats.containerUpgrade = global::Build.Obj("Upgrade", stats.transform);
+        stats.buttonUpgrade = Wire<UISprite>("ButtonUpgrade", stats.containerUpgrade.transform, stats, "OnUpgrade");
+        stats.labCostUpgrade = Add<UILabel>("LabelCost", stats.containerUpgrade.transform);
+        stats.labExpUpgrade = Add<UILabel>("LabelExp", stats.containerUpgrade.transform);
+        stats.buttonSkill1 = Wire<UISprite>("Skill1", stats.transform, stats, "OnButtonSkill");
+        stats.buttonSkill2 = Wire<UISprite>("Skill2", stats.transform, stats, "OnButtonSkill");
+        stats.buttonSkill3 = Wire<UISprite>("Skill3", stats.transform, stats, "OnButtonSkill");
 
         ContainerCrest crest = panel.containerCrest = Add<ContainerCrest>("Crest", panel.transform);
         crest.crest = MakeCrest("Crest", crest.transform);
@@ -278,9 +302,11 @@ static class MenuScene
         });
 
         ContainerAlignment align = panel.containerAlingment = Add<ContainerAlignment>("Alignment", panel.transform);
+        align.centerAlign = Add<UICenterOnChild>("Scroll", align.transform);
         align.listAlignmentScroll = Items(Alignments, i =>
         {
-            AlignmentScroll item = Add<AlignmentScroll>("Alignment" + i, align.transform);
+            AlignmentScroll item = Add<AlignmentScroll>("Alignment" + i, align.centerAlign.transform);
+            item.gameObject.AddComponent<UICenterOnClick>();
             item.idAlignment = i;
             return item;
         });
@@ -346,6 +372,8 @@ static class MenuScene
         matchmaking.labNickP1 = Add<UILabel>("LabelNickP1", matchmaking.transform);
         matchmaking.labNickP2 = Add<UILabel>("LabelNickP2", matchmaking.transform);
         matchmaking.labSearching = Add<UILabel>("LabelSearching", matchmaking.transform);
+        matchmaking.flagP1 = Add<UISprite>("FlagP1", matchmaking.transform);
+        matchmaking.flagP2 = Add<UISprite>("FlagP2", matchmaking.transform);
         matchmaking.listImageFBFake = new List<Texture2D>();
         for (int i = 0; i < 4; i++)
             matchmaking.listImageFBFake.Add(new Texture2D(1, 1) { name = "Rival" + i });
@@ -359,8 +387,9 @@ static class MenuScene
         profile.labFounded = Add<UILabel>("LabelFound", profile.transform);
         PanelNick nick = profile.panelNick = Panel<PanelNick>("PanelNick", profile.transform, false);
         nick.inputNick = Add<UIInput>("InputNick", nick.transform);
-        nick.buttonSave = global::Build.Obj("ButtonSave", nick.transform);
-        nick.buttonClose = global::Build.Obj("ButtonClose", nick.transform);
+        nick.inputNick.onChange.Add(new EventDelegate(nick.OnNick));
+        nick.buttonSave = Add<UIWidget>("ButtonSave", nick.transform).gameObject;
+        nick.buttonClose = Add<UIWidget>("ButtonClose", nick.transform).gameObject;
         nick.tableFlags = Add<UITable>("Flags", nick.transform);
         nick.flagItemPrefab = Add<FlagItem>("Flag", prefabs);
         nick.listFlags = new List<FlagItem>();
@@ -381,6 +410,7 @@ static class MenuScene
         {
             StadiumItem stadium = Add<StadiumItem>("Stadium" + i, arenas.transform);
             stadium.cardItemPrefab = stadiumCard;
+            stadium.backPanel = Add<UISprite>("Current", stadium.transform).gameObject;
             stadium.labName = Add<UILabel>("LabelName", stadium.transform);
             stadium.labStadiumNumber = Add<UILabel>("LabelNumber", stadium.transform);
             stadium.labCups = Add<UILabel>("LabelCups", stadium.transform);
@@ -391,8 +421,22 @@ static class MenuScene
         PanelRanking ranking = match.panelRanking = Panel<PanelRanking>("PanelRanking", modals);
         ranking.rankItemPrefab = Add<RankItem>("RankItem", prefabs);
         ranking.rankItemPrefab.crest = MakeCrest("Crest", ranking.rankItemPrefab.transform);
+        ranking.scrollRankGlobal = Add<UIScrollView>("Global", ranking.transform);
+        ranking.gridRankGlobal = Add<UIGrid>("Grid", ranking.scrollRankGlobal.transform);
+        ranking.listRankGlobal = Items(RankRows, i => Rank(ranking.gridRankGlobal.transform, i));
+        ranking.scrollRankLocal = Add<UIScrollView>("Locale", ranking.transform);
+        ranking.gridRankLocal = Add<UIGrid>("Grid", ranking.scrollRankLocal.transform);
+        ranking.listRankLocal = Items(RankRows, i => Rank(ranking.gridRankLocal.transform, i));
         match.panelNews = Panel<PanelNews>("PanelNews", modals, false);
         return match;
+    }
+
+    // A ranking row: position, flag, crest, name and cups (Build.Fill gives the widgets).
+    static RankItem Rank(Transform grid, int i)
+    {
+        RankItem rank = Add<RankItem>("Rank" + i, grid);
+        rank.crest = MakeCrest("Crest", rank.transform);
+        return rank;
     }
 
     // The flying coins, gems, experience and goals, with their pooled icons.

@@ -176,12 +176,6 @@ public class WebServer
 			player["chest_slot" + s + "_time"] = now;
 			player["chest_slot" + s + "_arena"] = 0;
 		}
-		for (int s = 0; s < 6; s++)
-		{
-			player["shop_card" + s + "_id"] = 0;
-			player["shop_card" + s + "_amount"] = 0;
-			player["shop_card" + s + "_used"] = 1;
-		}
 		JArray cards = new JArray();
 		foreach (JObject card in start["cards"])
 		{
@@ -194,7 +188,7 @@ public class WebServer
 		player["cards"] = cards;
 		player["alignments"] = new JArray();
 		players[id.ToString()] = player;
-		Save();
+		RefreshShop(player, 0);
 		Console.WriteLine("web: new player " + id);
 		return player;
 	}
@@ -256,13 +250,15 @@ public class WebServer
 	}
 
 	/// <summary>
-	/// Six new daily cards among those of the stadiums reached, more copies for commoner cards.
+	/// Five new daily cards among those of the stadiums reached, more copies for commoner cards, and
+	/// in the last slot a line-up sold in the shop that the player lacks (0, none, when all are had).
 	/// </summary>
 	JObject RefreshShop(JObject player, int stadium)
 	{
 		List<JToken> pool = data["gameInfo"]["listCards"].Where(c => (int)c["idCard"] > 0 && (int)c["idStadiums"] <= stadium).ToList();
-		JObject answer = new JObject();
-		for (int s = 0; s < 6 && pool.Count > 0; s++)
+		JToken line = data["gameInfo"]["listAlignments"].FirstOrDefault(a => (int)a["unlock"] == 1 && !player["alignments"].Any(b => (int)b["idAlignment"] == (int)a["idAlignment"]));
+		JObject answer = new JObject { ["shop_card5_id"] = line == null ? 0 : line["idAlignment"], ["shop_card5_amount"] = 1, ["shop_card5_used"] = 0 };
+		for (int s = 0; s < 5 && pool.Count > 0; s++)
 		{
 			JToken card = pool[random.Next(pool.Count)];
 			pool.Remove(card);

@@ -31,10 +31,18 @@ public sealed class ServersFixture : IDisposable
     /// </summary>
     public string Player(string playerData, params string[] commands)
     {
+        return PlayerAs("", playerData, commands);
+    }
+
+    /// <summary>As Player, with the sign-in settings given as "NAME=VALUE NAME=VALUE".</summary>
+    public string PlayerAs(string settings, string playerData, params string[] commands)
+    {
         Process player = Start("Player.dll", "", p =>
         {
             p.Environment["WWW_HOST"] = "http://127.0.0.1:" + WebPort;
             p.Environment["PLAYER_DATA"] = Path.Combine(Folder, playerData);
+            foreach (string setting in settings.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                p.Environment[setting.Split('=')[0]] = setting.Split('=')[1];
         });
         player.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
         player.StandardInput.Close();

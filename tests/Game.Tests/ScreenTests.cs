@@ -1,0 +1,111 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The menu's side screens (profile and nickname, settings, ranking) and the chest countdown and
+/// price, each reached as a new player reaches them: the tutorial match first, then the menu.
+/// </summary>
+public class ScreenTests : IClassFixture<ServersFixture>
+{
+    const string Cap = "drag GameScene/Player1/Cap0ControllerP1 ", Tap = "call DialogTutorial.OnTapDialog", Card = "drop GameScene/Player1/Cap0ControllerP1";
+    // The tutorial match played to its end (as TutorialTests), which leaves a new player in the menu.
+    public static readonly string[] Tutorial =
+    {
+        "wait 10", Tap, "wait 5", Cap + "540 1200", "wait 12", Cap + "540 700", "wait 12", Tap, "wait 2", "card 0", Card, "wait 2",
+        Cap + "540 700", "wait 20", "swipe GameScene/Player1/Cap0ControllerP1 100 0", "wait 20", Tap, "wait 1", Tap, "wait 2",
+        "card 1", Card, "wait 2", Cap + "559 600", "wait 15", "call PanelGameoverTutorial.GoHome", "wait 10"
+    };
+
+    readonly ServersFixture servers;
+
+    public ScreenTests(ServersFixture servers)
+    {
+        this.servers = servers;
+    }
+
+    // What each `show` printed, in order.
+    public static string[] Shows(string output)
+    {
+        return output.Split("scene 1-Menu:\n").Skip(1).ToArray();
+    }
+
+    string[] Menu(string player, params string[] commands)
+    {
+        return Shows(servers.Player(player, Tutorial.Concat(commands).ToArray()));
+    }
+
+    [Fact]
+    public void NicknameAndFlagReachTheSavedProfile()
+    {
+        string[] shows = Menu("nick", "call PanelMatch.OnOpenProfile", "call PanelProfile.OnEditNick", "click Flags/Flag007",
+            "show PanelNick/ButtonSave", "type InputNick Alice", "show PanelNick/ButtonSave", "type InputNick ", "show PanelNick/ButtonSave",
+            "type InputNick Alice", "call PanelNick.OnSave", "wait 2", "show PanelProfile/labPlayer");
+
+        Assert.Contains("ButtonSave is not active", shows[0]); // the default name kept
+        Assert.StartsWith("ButtonSave\n", shows[1]);
+        Assert.Contains("ButtonSave is not active", shows[2]); // no name
+        Assert.Contains("labPlayer \"Alice\"", shows[3]);
+        Assert.Contains("\"nickname\": \"Alice\"", servers.ServerData);
+        Assert.Contains("\"idflag\": 7", servers.ServerData);
+
+        string restart = Shows(servers.Player("nick", "wait 10", "show ContainerMatch/Player"))[0];
+
+        Assert.Contains("LabelNick \"Alice\"", restart);
+        Assert.Contains("Flag [flag (7)]", restart);
+    }
+
+    [Fact]
+    public void LanguageSwitchRelabelsTheScreenAndSettingsSurviveARestart()
+    {
+        string[] shows = Menu("lang", "call PanelMatch.OnOpenProfile", "show PanelProfile/TitleLevel", "call PanelMenu.OnSettings",
+            "call PanelSettings.OnLanguage", "call PanelSettings.OnMusic", "show PanelProfile/TitleLevel", "show ContainerDeck/Deck/LabelAverage");
+
+        Assert.Contains("TitleLevel \"Level\"", shows[0]);
+        Assert.Contains("TitleLevel \"Nivel\"", shows[1]);
+        Assert.Contains("LabelAverage \"Coste medio:", shows[2]);
+
+        string restart = servers.Player("lang", "wait 10", "show ContainerDeck/Deck/LabelAverage");
+
+        Assert.Contains("UI_Setting_Music_Off", restart);
+        Assert.Contains("LabelAverage \"Coste medio:", restart);
+    }
+
+    [Fact]
+    public void FreeChestCountsDownFourHoursAndTheFreeSlotChestCostsNoGems()
+    {
+        string[] shows = Menu("chest", "click ContainerMatch/FreeChest", "wait 3", "show ContainerMatch/FreeChest/Time",
+            "click ContainerMatch/ChestSlot0", "wait 1", "show PanelInfoChest/labGems");
+
+        Assert.Contains("LabelTime \"3h 59m\"", shows[0]);
+        Assert.Contains("labGems \"0\"", shows[1]);
+    }
+}
+
+/// <summary>
+/// The ranking, on a servers program of its own so that it keeps only the players of this test.
+/// </summary>
+public class RankingTests : IClassFixture<ServersFixture>
+{
+    readonly ServersFixture servers;
+
+    public RankingTests(ServersFixture servers)
+    {
+        this.servers = servers;
+    }
+
+    [Fact]
+    public void RankingListsTheTwoKeptPlayersAndMarksTheOwnRow()
+    {
+        servers.Player("first", ScreenTests.Tutorial);
+        string output = servers.Player("second", ScreenTests.Tutorial.Concat(new[] { "call PanelMatch.OnButtonRanking", "wait 2",
+            "call PanelRanking.OnTabLocale", "show PanelRanking/Global/Grid" }).ToArray());
+        string[] rows = ScreenTests.Shows(output)[0].Split("Rank1 (RankItem)");
+
+        Assert.DoesNotContain("threw", output);
+        Assert.Contains("background [Ranking2]", rows[0]);
+        Assert.Contains("labPosition \"1\"", rows[0]);
+        Assert.Contains("background [RankingYou]", rows[1]);
+        Assert.Contains("labPosition \"2\"", rows[1]);
+        Assert.DoesNotContain("Rank2", rows[1]);
+    }
+}
