@@ -179,17 +179,17 @@ public static class Commands
 
     static bool Send(GameObject go, string message, object arg = null)
     {
-        bool any = false;
+        bool any = false, active = go.activeInHierarchy;
         foreach (MonoBehaviour m in Comps(go).OfType<MonoBehaviour>())
             for (System.Type t = m.GetType(); t != null; t = t.BaseType)
                 any |= t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(mi => mi.Name == message);
         if (!any)
             Console.WriteLine("error: " + PathOf(go) + " has no " + message);
-        else if (!go.activeInHierarchy)
+        else if (!active)
             Console.WriteLine("error: " + PathOf(go) + " is not active");
         else
             go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
-        return any && go.activeInHierarchy;
+        return any && active;
     }
 
     static void Click(string path)

@@ -24,7 +24,8 @@ public class CharacterAnimator : MonoBehaviour
 
 	public void DoComein() { Play("Comein"); }
 	public void DoComeinUI() { Play("ComeinUI"); }
-	public void DoComeout() { Play("Comeout"); }
+	// The character leaving its cap is gone once the clip has played.
+	public void DoComeout() { Play("Comeout"); Destroy(gameObject, 1f); }
 	public void DoHit() { Play("Hit"); }
 	public void DoTapUI() { Play("TapUI"); }
 	public void DoUpgradeUI() { Play("UpgradeUI"); }

@@ -19,9 +19,6 @@ public class IAController : MonoBehaviour
 	{
 		GameManager.instance.iaController = this;
 		player = GameManager.instance.gameDirector.gameScene.playerOpp;
-		// The computer's deck in the room, as a second player would write it: the player's own.
-		CardsManager cards = GameManager.instance.playerManager.cardsManager;
-		GameManager.instance.networkDirector.SetupDeckCard(player.IDPlayer, GameManager.instance.gameDirector.panelGame.uiCardGameManager.listDeck.ConvertAll(c => cards.GetCardPlayer(c.ID)).ToArray());
 	}
 
 	public void BeginTurn()

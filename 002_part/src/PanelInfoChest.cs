@@ -261,7 +261,9 @@ public class PanelInfoChest : PanelTransitions{
 			GameManager.instance.menuDirector.panelMenu.panelScreens.panelMatch.SetupChest(idSlot);
 
 		}else if(chestState == Structs.ChestState.Opening && isToOpen){
-			//OPEN CHEST
+			//OPEN CHEST - the slot empties, as when the chest is opened from its slot or with gems
+			GameManager.instance.playerManager.GetType().GetField("chest_slot"+idSlot+"_state").SetValue(GameManager.instance.playerManager, (int)Structs.ChestState.Empty);
+			GameManager.instance.playerManager.SaveUser((PlayerManager.UserFields) Enum.Parse(typeof(PlayerManager.UserFields), "chest_slot"+idSlot+"_state"));
 			GameManager.instance.menuDirector.panelMenu.panelOpenChest.ShowChest(chestType, arena);
 
 			GameManager.instance.menuDirector.panelMenu.panelScreens.panelMatch.SetupChest(idSlot);

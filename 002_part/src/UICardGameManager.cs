@@ -227,9 +227,11 @@ public class UICardGameManager : MonoBehaviour
             stringDeckCards += GameManager.instance.gameInfoManager.listCards[ card.Key ].cardName + ":" + GameManager.instance.gameDirector.panelGame.uiCardGameManager.listDeck[i].level;
             sumElixir += GameManager.instance.gameInfoManager.listCards[ card.Key ].costElixir;
         }
+        // Both players write their decks as the match begins, so the opponent's is not in the room
+        // yet (reading it throws); the own deck stands in for it.
         for (int i = 0; i < cardsDeck; i++)
         {
-            KeyValuePair<int, int> card = GameManager.instance.networkDirector.GetCardDeck(GameManager.instance.networkDirector.oppPlayerID, i);
+            KeyValuePair<int, int> card = GameManager.instance.networkDirector.GetCardDeck(GameManager.instance.networkDirector.myPlayerID, i);
             stringDeckCardsEnemy += GameManager.instance.gameInfoManager.listCards[ card.Key ].cardName + ":" + card.Value;
             sumElixirEnemy += GameManager.instance.gameInfoManager.listCards[ card.Key ].costElixir;
         }

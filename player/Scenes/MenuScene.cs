@@ -62,7 +62,7 @@ static class MenuScene
         credits.speed = 2;
         credits.limitMove = 3000;
         PanelPlayerLevel level = panelMenu.panelPlayerLevel = Panel<PanelPlayerLevel>("PanelPlayerLevel", panelMenu.transform, false);
-        level.buttonOk = global::Build.Obj("ButtonOK", level.transform);
+        level.buttonOk = Wire<UIWidget>("ButtonOK", level.transform, level, "OnClose").gameObject;
         Text("Label", level.buttonOk.transform, "ButtonOK");
 
         menu.panelFade = Add<PanelFade>("PanelFade", cam);
@@ -372,8 +372,6 @@ static class MenuScene
         matchmaking.labNickP1 = Add<UILabel>("LabelNickP1", matchmaking.transform);
         matchmaking.labNickP2 = Add<UILabel>("LabelNickP2", matchmaking.transform);
         matchmaking.labSearching = Add<UILabel>("LabelSearching", matchmaking.transform);
-        matchmaking.flagP1 = Add<UISprite>("FlagP1", matchmaking.transform);
-        matchmaking.flagP2 = Add<UISprite>("FlagP2", matchmaking.transform);
         matchmaking.listImageFBFake = new List<Texture2D>();
         for (int i = 0; i < 4; i++)
             matchmaking.listImageFBFake.Add(new Texture2D(1, 1) { name = "Rival" + i });

@@ -62,14 +62,14 @@ namespace Facebook.Unity
 			IsLoggedIn = false;
 		}
 
-		/// <summary>Answers "/me", "/me/friends" and "/ID/picture" queries; anything else, or any query while logged out, is an error.</summary>
+		/// <summary>Answers "/me", "/me/friends" and "/ID/picture" queries (a picture is public, so also while logged out); anything else, or any other query while logged out, is an error.</summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
 		{
 			ServiceCallbacks.Post(delegate
 			{
 				string path = query.Split('?')[0];
 				FacebookResult result;
-				if (!IsLoggedIn)
+				if (!IsLoggedIn && !path.EndsWith("/picture"))
 					result = FacebookResult.Failed("not logged in");
 				else if (path == "/me")
 					result = new FacebookResult(new Dictionary<string, object> { { "id", UserId }, { "name", Environment.GetEnvironmentVariable("FB_USER_NAME") ?? UserId } });

@@ -1,5 +1,5 @@
 using System.IO;
-using System.Text.RegularExpressions;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -27,18 +27,16 @@ public class AccountTests : IClassFixture<ServersFixture>
     {
         servers.PlayerAs("GAME_SERVICES_ID=g-ana", "phone", "wait 10");
         JObject first = Kept("phone", out int firstId);
-        servers.PlayerAs("GAME_SERVICES_ID=g-ana", "tablet", "wait 10");
-        Kept("tablet", out int newId);
-
-        string output = servers.PlayerAs("GAME_SERVICES_ID=g-ana", "tablet", "wait 5",
+        string output = servers.PlayerAs("GAME_SERVICES_ID=g-ana", "tablet", "wait 10",
             "call RecoverPlayerDirector.CheckID Android g-ana null", "wait 10");
 
         Assert.Equal("g-ana", (string)first["googleaccount"]);
-        Assert.NotEqual(firstId, newId);
-        Assert.Equal(0, (int)JObject.Parse(servers.ServerData)["players"][newId.ToString()]["isactive"]);
         Assert.Equal(1, (int)Kept("tablet", out int nowId)["isactive"]);
         Assert.Equal(firstId, nowId);
         Assert.Contains("\"idplayers\":" + firstId + ",", output.Split("RESP CHECKID")[1]);
+        JObject left = (JObject)((JObject)JObject.Parse(servers.ServerData)["players"]).Properties()
+            .Single(p => (int)p.Value["idplayers"] != firstId && (string)p.Value["googleaccount"] == "g-ana").Value;
+        Assert.Equal(0, (int)left["isactive"]);
     }
 
     [Fact]

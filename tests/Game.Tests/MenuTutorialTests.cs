@@ -1,0 +1,51 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// The menu tutorial after the tutorial match, walked through PanelMenuTutorial's taps as a person
+/// taps them, with a restart in the middle.
+/// </summary>
+public class MenuTutorialTests : IClassFixture<ServersFixture>
+{
+    const string Tap = "call PanelMenuTutorial.Tap", Next = "call PanelOpenChest.OnNext";
+    readonly ServersFixture servers;
+
+    public MenuTutorialTests(ServersFixture servers)
+    {
+        this.servers = servers;
+    }
+
+    static int[] SavedPhases(string output)
+    {
+        return Regex.Matches(output, "\"tutorial_menu_phase\",\"value\":\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+    }
+
+    [Fact]
+    public void PhasesRunInOrderAndResumeAfterARestart()
+    {
+        string chest = servers.Player("menu", ScreenTests.Tutorial.Concat(new[] {
+            Tap + "FreeChest", "wait 1", Tap + "UnlockFreeChest", "wait 1", Tap + "OpenFreeChest", "wait 2",
+            Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2" }).ToArray());
+
+        Assert.Equal(new[] { 1, 2, 3, 4 }, SavedPhases(chest));
+        Assert.Contains("\"chest_slot0_state\": 0", servers.ServerData);
+
+        string deck = servers.Player("menu", "wait 10", "show UI Root/Camera/PanelMenuTutorial/TapShowDeck",
+            Tap + "ShowDeck", "wait 1", Tap + "CloseDialogShowDeck", "wait 1",
+            Tap + "CardMaradona", "wait 1", Tap + "UpgradeCardMaradona", "wait 1", Tap + "UpgradeMaradona", "wait 3",
+            "call PanelCardStats.OnClose", "wait 1",
+            Tap + "CardPortero", "wait 1", Tap + "UpgradeCardPortero", "wait 1", Tap + "UpgradePortero", "wait 3",
+            "call PanelCardStats.OnClose", "wait 1", Tap + "ShowMain", "wait 1", Tap + "PlayMatch", "wait 2",
+            "show UI Root/Camera/PanelMenuTutorial/FullCollider");
+
+        Assert.DoesNotContain("TapShowDeck is not active", deck);
+        Assert.Equal(Enumerable.Range(5, 13), SavedPhases(deck));
+        Assert.Contains("FullCollider is not active", deck);
+        string saved = servers.ServerData;
+        Assert.Contains("\"tutorial_menu_phase\": 17", saved);
+        Assert.Contains("\"stats_total_matches\": 1", saved);
+        Assert.Matches("\"idCard\": 2,\\s+\"level\": 2", saved);
+        Assert.Matches("\"idCard\": 4,\\s+\"level\": 2", saved);
+    }
+}
