@@ -33,7 +33,7 @@ public class ChestTests : IClassFixture<ServersFixture>
     [Fact]
     public void SlotChestUnlockedWaitedAndOpenedCreditsExactlyItsRewards()
     {
-        servers.Player("slot", ScreenTests.Tutorial);
+        servers.Player("slot", TutorialTests.Match);
         JsonElement before = Saved();
 
         string output = servers.Player("slot", new[] { "wait 10", "click " + Slot, "wait 1", "call PanelInfoChest.OnButtonUnlock", "wait 2",

@@ -19,7 +19,8 @@ public sealed class ServersFixture : IDisposable
     public ServersFixture()
     {
         servers = Start("Servers.dll", "--web-port " + WebPort + " --photon-port " + PhotonPort + " --data " + Path.Combine(Folder, "server"));
-        for (int i = 0; i < 100 && !Listening(WebPort); i++)
+        servers.BeginOutputReadLine();
+        for (int i = 0; i < 600 && !(Listening(WebPort) && Listening(PhotonPort)); i++)
             Thread.Sleep(100);
     }
 
@@ -61,13 +62,13 @@ public sealed class ServersFixture : IDisposable
         return Process.Start(info);
     }
 
+    // Ports below the system's ephemeral range, apart for each test run and each fixture, so no
+    // two servers and no outgoing connection ever take the same one.
+    static int nextPort = 10000 + Environment.ProcessId % 400 * 50;
+
     static int FreePort()
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
+        return Interlocked.Increment(ref nextPort);
     }
 
     static bool Listening(int port)

@@ -49,7 +49,7 @@ public class MatchTests : IClassFixture<ServersFixture>
     [Fact]
     public void BallInAPlayersGoalCountsForTheOtherSide()
     {
-        string output = servers.Player("goal", ScreenTests.Tutorial.Concat(new[] {
+        string output = servers.Player("goal", TutorialTests.Match.Concat(new[] {
             "call PanelMatch.OnButtonPlay", "wait 12", "drag GameScene/Player1/Cap0ControllerP1 480 512", "wait 40",
             "show UI Root/Camera/PanelGame/UIPlayer1/labPlayerScore", "show UI Root/Camera/PanelGame/UIPlayer2/labPlayerScore" }).ToArray());
 
@@ -117,7 +117,7 @@ public class MatchTests : IClassFixture<ServersFixture>
             info.Environment["WWW_HOST"] = "http://127.0.0.1:" + servers.WebPort;
             info.Environment["PLAYER_DATA"] = Path.Combine(servers.Folder, data);
             player = Process.Start(info);
-            foreach (string command in ScreenTests.Tutorial)
+            foreach (string command in TutorialTests.Match)
                 Do(command);
             Do("call PanelMatch.OnButtonPlay");
         }

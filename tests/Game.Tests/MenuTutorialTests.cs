@@ -24,7 +24,7 @@ public class MenuTutorialTests : IClassFixture<ServersFixture>
     [Fact]
     public void PhasesRunInOrderAndResumeAfterARestart()
     {
-        string chest = servers.Player("menu", ScreenTests.Tutorial.Concat(new[] {
+        string chest = servers.Player("menu", TutorialTests.Match.Concat(new[] {
             Tap + "FreeChest", "wait 1", Tap + "UnlockFreeChest", "wait 1", Tap + "OpenFreeChest", "wait 2",
             Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2" }).ToArray());
 

@@ -22,7 +22,7 @@ public class OnlineTests : IClassFixture<ServersFixture>
     [Fact]
     public void PlayersUnderThreeWinsAreNotMatchedWithEachOther()
     {
-        string[] play = ScreenTests.Tutorial.Concat(new[] { "call PanelMatch.OnButtonPlay", "wait 2", "show PanelMatchmaking" }).ToArray();
+        string[] play = TutorialTests.Match.Concat(new[] { "call PanelMatch.OnButtonPlay", "wait 2", "show PanelMatchmaking" }).ToArray();
         Task<string> other = Task.Run(() => servers.Player("online2", play));
         foreach (string output in new[] { servers.Player("online1", play), other.Result })
         {

@@ -7,15 +7,6 @@ using Xunit;
 /// </summary>
 public class ScreenTests : IClassFixture<ServersFixture>
 {
-    const string Cap = "drag GameScene/Player1/Cap0ControllerP1 ", Tap = "call DialogTutorial.OnTapDialog", Card = "drop GameScene/Player1/Cap0ControllerP1";
-    // The tutorial match played to its end (as TutorialTests), which leaves a new player in the menu.
-    public static readonly string[] Tutorial =
-    {
-        "wait 10", Tap, "wait 5", Cap + "540 1200", "wait 12", Cap + "540 700", "wait 12", Tap, "wait 2", "card 0", Card, "wait 2",
-        Cap + "540 700", "wait 20", "swipe GameScene/Player1/Cap0ControllerP1 100 0", "wait 20", Tap, "wait 1", Tap, "wait 2",
-        "card 1", Card, "wait 2", Cap + "559 600", "wait 15", "call PanelGameoverTutorial.GoHome", "wait 10"
-    };
-
     readonly ServersFixture servers;
 
     public ScreenTests(ServersFixture servers)
@@ -31,7 +22,7 @@ public class ScreenTests : IClassFixture<ServersFixture>
 
     string[] Menu(string player, params string[] commands)
     {
-        return Shows(servers.Player(player, Tutorial.Concat(commands).ToArray()));
+        return Shows(servers.Player(player, TutorialTests.Match.Concat(commands).ToArray()));
     }
 
     [Fact]
@@ -96,8 +87,8 @@ public class RankingTests : IClassFixture<ServersFixture>
     [Fact]
     public void RankingListsTheTwoKeptPlayersAndMarksTheOwnRow()
     {
-        servers.Player("first", ScreenTests.Tutorial);
-        string output = servers.Player("second", ScreenTests.Tutorial.Concat(new[] { "call PanelMatch.OnButtonRanking", "wait 2",
+        servers.Player("first", TutorialTests.Match);
+        string output = servers.Player("second", TutorialTests.Match.Concat(new[] { "call PanelMatch.OnButtonRanking", "wait 2",
             "call PanelRanking.OnTabLocale", "show PanelRanking/Global/Grid" }).ToArray());
         string[] rows = ScreenTests.Shows(output)[0].Split("Rank1 (RankItem)");
 

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The shop and the chest analytics, reached as a new player reaches them: the tutorial match
-/// first (ScreenTests.Tutorial), then the menu, with the 100 coins and 50 gems it leaves.
+/// first (TutorialTests.Match), then the menu, with the 100 coins and 50 gems it leaves.
 /// </summary>
 public class ShopTests : IClassFixture<ServersFixture>
 {
@@ -30,7 +30,7 @@ public class ShopTests : IClassFixture<ServersFixture>
     {
         // Five daily cards, at least three of them commons of 10 copies for 100 coins: the first
         // affordable one is bought, every later one wants more gold.
-        string output = servers.Player("daily", ScreenTests.Tutorial.Concat(Enumerable.Range(0, 5)
+        string output = servers.Player("daily", TutorialTests.Match.Concat(Enumerable.Range(0, 5)
             .SelectMany(i => new[] { "click " + Shop + "Daily" + i, "wait 1", "call PanelConfirm.OnBuy", "show PanelInfoText" }))
             .Concat(new[] { "wait 2" }).ToArray());
         JObject kept = Kept("daily");
@@ -50,7 +50,7 @@ public class ShopTests : IClassFixture<ServersFixture>
     [Fact]
     public void UnpaidMoneyPurchaseShowsTheStoreErrorAndCreditsNothing()
     {
-        string output = servers.Player("unpaid", ScreenTests.Tutorial.Concat(new[] { "click " + Shop + "Gems4", "wait 3",
+        string output = servers.Player("unpaid", TutorialTests.Match.Concat(new[] { "click " + Shop + "Gems4", "wait 3",
             "show PanelMessages(Clone)", "show UI Root/Camera/TopInfo/Gems" }).ToArray());
 
         Assert.Contains("Message \"The purchase could not be completed.\"", output);
@@ -63,7 +63,7 @@ public class ShopTests : IClassFixture<ServersFixture>
     public void ChestOpeningReportsTheRewardsItGives()
     {
         // The tutorial's chest in the first slot takes no time: unlocked, then opened.
-        string output = servers.Player("chest", ScreenTests.Tutorial.Concat(new[] { "click ContainerMatch/ChestSlot0", "wait 1",
+        string output = servers.Player("chest", TutorialTests.Match.Concat(new[] { "click ContainerMatch/ChestSlot0", "wait 1",
             "call PanelInfoChest.OnButtonUnlock", "wait 1", "click ContainerMatch/ChestSlot0", "wait 3" }).ToArray());
         JObject received = (JObject)JObject.Parse(Regex.Match(output, "DDNA event abrirCofre (.*)").Groups[1].Value)["productsReceived"];
 

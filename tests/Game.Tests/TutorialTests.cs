@@ -11,21 +11,27 @@ public class TutorialTests : IClassFixture<ServersFixture>
         this.servers = servers;
     }
 
+    const string Cap = "GameScene/Player1/Cap0ControllerP1", Tap = "call DialogTutorial.OnTapDialog";
+
+    // The tutorial match played to its end, which leaves a new player in the menu.
+    public static readonly string[] Match =
+    {
+        "wait 10", Tap, "wait 5",                                  // intro dialog
+        "drag " + Cap + " 540 1200", "wait 12",                    // attack: a goal
+        "drag " + Cap + " 540 700", "wait 12", Tap, "wait 2",      // hard attack: saved; dialog
+        "card 0", "drop " + Cap, "wait 2",                         // the Irish card on the cap
+        "drag " + Cap + " 540 700", "wait 20",                     // its goal
+        "swipe " + Cap + " 100 0", "wait 20",                      // the defence
+        Tap, "wait 1", Tap, "wait 2",                              // ability dialogs
+        "card 1", "drop " + Cap, "wait 2",                         // the chip card
+        "drag " + Cap + " 559 600", "wait 15",                     // aimed past the opponent: goal
+        "call PanelGameoverTutorial.GoHome", "wait 10"
+    };
+
     [Fact]
     public void NewPlayerPlaysTheTutorialMatchThroughToTheMenu()
     {
-        const string cap = "GameScene/Player1/Cap0ControllerP1", tap = "call DialogTutorial.OnTapDialog";
-        string output = servers.Player("tutorial",
-            "wait 10", tap, "wait 5",                                  // intro dialog
-            "drag " + cap + " 540 1200", "wait 12",                    // attack: a goal
-            "drag " + cap + " 540 700", "wait 12", tap, "wait 2",      // hard attack: saved; dialog
-            "card 0", "drop " + cap, "wait 2",                         // the Irish card on the cap
-            "drag " + cap + " 540 700", "wait 20",                     // its goal
-            "swipe " + cap + " 100 0", "wait 20",                      // the defence
-            tap, "wait 1", tap, "wait 2",                              // ability dialogs
-            "card 1", "drop " + cap, "wait 2",                         // the chip card
-            "drag " + cap + " 559 600", "wait 15",                     // aimed past the opponent: goal
-            "show PanelGameover", "call PanelGameoverTutorial.GoHome", "wait 10");
+        string output = servers.Player("tutorial", Match.Take(Match.Length - 2).Append("show PanelGameover").Concat(Match.Skip(Match.Length - 2)).ToArray());
 
         Assert.Equal(Enumerable.Range(1, 35), Regex.Matches(output, "ftueStepNumber\":(\\d+)").Select(m => int.Parse(m.Groups[1].Value)).Take(35));
         Assert.Contains("labScoreMe \"3\"", output);
