@@ -212,7 +212,7 @@ public static class Commands
 
     static float F(string s) => float.Parse(s, Inv);
 
-    // A finger dragged from one screen point to another over a few frames (from the object when
+    // A finger dragged from one screen point to another over ten frames (from the object when
     // no start is given), as the drag gesture reports it to the object it began on, or as NGUI's
     // OnDrag(delta) to an object taking that.
     static void Drag(string[] w)
@@ -227,12 +227,15 @@ public static class Commands
         UICamera.currentTouch.pos = from;
         if (!(ngui ? Send(go, "OnDrag", Vector2.zero) : Send(go, "OnDragGesture", g)))
             return;
-        for (int i = 1; i <= 5; i++)
+        // Ten moves, a frame each, as a finger's drag reports several before it lifts (the game
+        // passes every sixth aim on to the other player).
+        const int moves = 10;
+        for (int i = 1; i <= moves; i++)
         {
             Engine.Frame();
             Vector2 last = g.Position;
-            g.Position = Vector2.Lerp(from, to, i / 5f);
-            g.Phase = i < 5 ? ContinuousGesturePhase.Updated : ContinuousGesturePhase.Ended;
+            g.Position = Vector2.Lerp(from, to, i / (float)moves);
+            g.Phase = i < moves ? ContinuousGesturePhase.Updated : ContinuousGesturePhase.Ended;
             UICamera.currentTouch.pos = g.Position;
             go.SendMessage(ngui ? "OnDrag" : "OnDragGesture", ngui ? (object)(g.Position - last) : g, SendMessageOptions.DontRequireReceiver);
         }

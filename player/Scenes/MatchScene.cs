@@ -122,6 +122,10 @@ static class MatchScene
     public static T Gameover<T>(Transform parent) where T : PanelGameover
     {
         T over = Panel<T>("PanelGameover", parent);
+        // It fades out, staying active through the 0.4 s wait that GoHome starts on it for the
+        // menu tutorial's next phase.
+        over.type = PanelTransitions.TypeTransitions.Fade;
+        over.FadeTime = 0.5f;
         over.crestMe = global::Build.Add<Crest>("CrestMe", over.transform);
         over.crestOpp = global::Build.Add<Crest>("CrestOpp", over.transform);
         over.listBallsMe = Sprites("BallMe", over.transform, 3);

@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -22,20 +19,29 @@ public class MatchTests : IClassFixture<ServersFixture>
         this.servers = servers;
     }
 
+    // A new player past the tutorial match who pressed Play: a match against the computer begins.
+    Live Playing(string data)
+    {
+        Live player = new Live(servers, data);
+        player.DoAll(TutorialTests.Match);
+        player.Do("call PanelMatch.OnButtonPlay");
+        return player;
+    }
+
     [Fact]
     public void MatchAgainstTheComputerEndsAndItsResultIsKept()
     {
-        using (Live player = new Live(servers, "match"))
+        using (Live player = Playing("match"))
         {
             player.MyTurn();
-            player.Summon();
+            player.Summon(Cap);
             player.Do("drag " + Cap + " 540 0");
             Assert.Contains("FINISH GAME", player.Until("FINISH GAME"));
             string over = player.Do("show PanelGameover");
             player.Do("call PanelGameover.GoHome");
             Assert.Contains("scene 1-Menu", player.Do("wait 5"));
 
-            int me = Score(over, "Me"), opp = Score(over, "Opp");
+            int me = Live.Score(over, "Me"), opp = Live.Score(over, "Opp");
             JsonElement saved = JsonDocument.Parse(servers.ServerData).RootElement.GetProperty("players").EnumerateObject().Last().Value;
             Assert.Equal(1, saved.GetProperty("stats_total_matches").GetInt32());
             Assert.Equal(me > opp ? 2 : 1, saved.GetProperty("stats_matchs_wins").GetInt32());
@@ -63,10 +69,10 @@ public class MatchTests : IClassFixture<ServersFixture>
     [Fact]
     public void ChecksumFollowsTheBodiesAndActionsRunOut()
     {
-        using (Live player = new Live(servers, "rules"))
+        using (Live player = Playing("rules"))
         {
             player.MyTurn();
-            string before = player.Checksum(), character = player.Summon();
+            string before = player.Checksum(), character = player.Summon(Cap);
             player.Do("drag GameScene/Player1/Cap0ControllerP1 480 512");
             player.Do("wait 1");
             Assert.NotEqual(before, player.Checksum());
@@ -74,7 +80,7 @@ public class MatchTests : IClassFixture<ServersFixture>
             for (int shot = 0; shot < 3; shot++)
             {
                 player.MyTurn();
-                character = character ?? player.Summon();
+                character = character ?? player.Summon(Cap);
                 Assert.Contains(character, player.Do("show " + Cap));
                 Assert.Contains(character + "_Shoot", player.Do("drag " + Cap + " 540 0"));
             }
@@ -93,84 +99,5 @@ public class MatchTests : IClassFixture<ServersFixture>
         Assert.False(states.CanShoot());
         EventsManager.CastEndTurn();
         Assert.True(states.CanShoot());
-    }
-
-    static int Score(string show, string side)
-    {
-        return int.Parse(Regex.Match(show, "labScore" + side + " \"(\\d+)\"").Groups[1].Value);
-    }
-
-    /// <summary>
-    /// The player program past the tutorial match, in the menu, typed into a line at a time: each
-    /// command's output is read before the next is typed.
-    /// </summary>
-    sealed class Live : IDisposable
-    {
-        readonly Process player;
-
-        public Live(ServersFixture servers, string data)
-        {
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
-            };
-            info.Environment["WWW_HOST"] = "http://127.0.0.1:" + servers.WebPort;
-            info.Environment["PLAYER_DATA"] = Path.Combine(servers.Folder, data);
-            player = Process.Start(info);
-            foreach (string command in TutorialTests.Match)
-                Do(command);
-            Do("call PanelMatch.OnButtonPlay");
-        }
-
-        public string Do(string command)
-        {
-            player.StandardInput.Write(command + "\nwait 0\n");
-            StringBuilder output = new StringBuilder();
-            for (string line; (line = player.StandardOutput.ReadLine()) != null && !line.StartsWith("waited 0s");)
-                output.AppendLine(line);
-            return output.ToString();
-        }
-
-        // Game time runs a second at a time until the text is printed (ten minutes at most).
-        public string Until(string text)
-        {
-            StringBuilder output = new StringBuilder();
-            for (int i = 0; i < 600 && !output.ToString().Contains(text); i++)
-                output.Append(Do("wait 1"));
-            return output.ToString();
-        }
-
-        // The player's next turn, and a moment for the pitch to settle.
-        public void MyTurn()
-        {
-            Assert.Contains("MY-TURN", Until("MY-TURN"));
-            Do("wait 1");
-        }
-
-        public string Checksum()
-        {
-            return Regex.Match(Do("call PUNSoccerDeterministic.GetChecksum"), "-> (\\d+)").Groups[1].Value;
-        }
-
-        // A character card of the hand that the player can pay, dropped on the cap: the character
-        // it brought (null when there is none).
-        public string Summon()
-        {
-            string hand = Do("show UI Root/Camera/PanelGame/UICardGameManager");
-            int elixir = int.Parse(Regex.Match(hand, "labCurrentElixir \"(\\d+)\"").Groups[1].Value);
-            int n = Regex.Matches(hand, "spriteCard \\[Card(\\d+)\\]\\s+labElixir \"(\\d+)\"").Take(4)
-                .ToList().FindIndex(m => int.Parse(m.Groups[1].Value) <= 8 && int.Parse(m.Groups[2].Value) <= elixir);
-            if (n < 0)
-                return null;
-            Do("card " + n);
-            Do("drop " + Cap);
-            return Assert.Single(Regex.Matches(Do("show " + Cap), "Character0[1-8]")).Value;
-        }
-
-        public void Dispose()
-        {
-            player.StandardInput.Write("quit\n");
-            player.WaitForExit(60000);
-        }
     }
 }
