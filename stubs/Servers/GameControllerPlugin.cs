@@ -12,7 +12,8 @@
 // seconds; normalTurns, extTurns as limits when above 0) and run on the room's clock (the players'
 // game time, see PhotonRoom.Clock), checked each time a player reports it. When the match time
 // runs out on a tie, extended time begins, as on the client; once the match is over, the next turn
-// is given with 0 ms left, so the clients finish it by their own rule.
+// is given with 0 ms left, so the clients finish it by their own rule; once a side has scored
+// maxGoals, no turn is given at all.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +32,9 @@ class GameControllerPlugin
 	double turnDeadline, matchDeadline, remainMs; // deadlines in seconds of the room's clock
 	string lastState = "";
 
+	// A side reached the room's maxGoals: the clients end the match themselves, so no turn follows.
+	bool Decided => room.Int("maxGoals") > 0 && goals.Max() >= room.Int("maxGoals");
+
 	public GameControllerPlugin(PhotonRoom room)
 	{
 		this.room = room;
@@ -45,7 +49,7 @@ class GameControllerPlugin
 				if (!started && inRoom.Count >= room.maxPlayers) Begin();
 				break;
 			case 3:
-				if (!started || abandoned || turnActive) break;
+				if (!started || abandoned || turnActive || Decided) break;
 				ready.Add(from);
 				if (room.actors.All(ready.Contains)) NextTurn();
 				break;
@@ -63,6 +67,7 @@ class GameControllerPlugin
 			default:
 				if (code == 7 && turnActive) EndTurn();
 				if (code == 13) goals[Bytes(data)[0] != 0 ? 0 : 1]++;
+				if (Decided) turnActive = false;
 				room.SendOthers(from, new JObject { ["op"] = "event", ["code"] = code, ["data"] = data, ["sender"] = from.actor });
 				break;
 		}
