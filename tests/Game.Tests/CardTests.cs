@@ -19,7 +19,7 @@ public class CardTests : IClassFixture<ServersFixture>
 
     string[] Menu(string player, params string[] commands)
     {
-        return ScreenTests.Shows(servers.Player(player, TutorialTests.Match.Concat(new[] { Deck, "wait 1" }).Concat(commands).ToArray()));
+        return ServersFixture.Shows(servers.Player(player, TutorialTests.Match.Concat(new[] { Deck, "wait 1" }).Concat(commands).ToArray()));
     }
 
     // The info button of deck slot n.

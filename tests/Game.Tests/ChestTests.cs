@@ -40,7 +40,7 @@ public class ChestTests : IClassFixture<ServersFixture>
             "click " + Slot, "wait 1" }.Concat(Enumerable.Repeat(new[] { Next, "wait 2" }, 5).SelectMany(c => c))
             .Concat(new[] { "show UI Root/Camera/PanelMenu/PanelOpenChest/tableResult", Next, "wait 2" }).ToArray());
 
-        MatchCollection rewards = Regex.Matches(ScreenTests.Shows(output)[0], "spriteCard \\[(Spr_Coin|Card(\\d+))\\][^\"]*\"x(\\d+)\"");
+        MatchCollection rewards = Regex.Matches(ServersFixture.Shows(output)[0], "spriteCard \\[(Spr_Coin|Card(\\d+))\\][^\"]*\"x(\\d+)\"");
         JsonElement data = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game.json"))).RootElement;
         JsonElement table = data.GetProperty("chestsInfo").GetProperty("chests")[0].GetProperty("arenas")[0];
         JsonElement after = Saved();

@@ -40,6 +40,12 @@ public sealed class ServersFixture : IDisposable
         return PlayerAs("", playerData, commands);
     }
 
+    // What each `show` printed, in order.
+    public static string[] Shows(string output)
+    {
+        return output.Split("scene 1-Menu:\n").Skip(1).ToArray();
+    }
+
     /// <summary>As Player, with the sign-in settings given as "NAME=VALUE NAME=VALUE".</summary>
     public string PlayerAs(string settings, string playerData, params string[] commands)
     {

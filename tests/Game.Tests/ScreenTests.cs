@@ -14,15 +14,9 @@ public class ScreenTests : IClassFixture<ServersFixture>
         this.servers = servers;
     }
 
-    // What each `show` printed, in order.
-    public static string[] Shows(string output)
-    {
-        return output.Split("scene 1-Menu:\n").Skip(1).ToArray();
-    }
-
     string[] Menu(string player, params string[] commands)
     {
-        return Shows(servers.Player(player, TutorialTests.Match.Concat(commands).ToArray()));
+        return ServersFixture.Shows(servers.Player(player, TutorialTests.Match.Concat(commands).ToArray()));
     }
 
     [Fact]
@@ -39,7 +33,7 @@ public class ScreenTests : IClassFixture<ServersFixture>
         Assert.Contains("\"nickname\": \"Alice\"", servers.ServerData);
         Assert.Contains("\"idflag\": 7", servers.ServerData);
 
-        string restart = Shows(servers.Player("nick", "wait 10", "show ContainerMatch/Player"))[0];
+        string restart = ServersFixture.Shows(servers.Player("nick", "wait 10", "show ContainerMatch/Player"))[0];
 
         Assert.Contains("LabelNick \"Alice\"", restart);
         Assert.Contains("Flag [flag (7)]", restart);
@@ -90,7 +84,7 @@ public class RankingTests : IClassFixture<ServersFixture>
         servers.Player("first", TutorialTests.Match);
         string output = servers.Player("second", TutorialTests.Match.Concat(new[] { "call PanelMatch.OnButtonRanking", "wait 2",
             "call PanelRanking.OnTabLocale", "show PanelRanking/Global/Grid" }).ToArray());
-        string[] rows = ScreenTests.Shows(output)[0].Split("Rank1 (RankItem)");
+        string[] rows = ServersFixture.Shows(output)[0].Split("Rank1 (RankItem)");
 
         Assert.DoesNotContain("threw", output);
         Assert.Contains("background [Ranking2]", rows[0]);
