@@ -279,6 +279,16 @@ static class MenuScene
         stats.buttonSkill1 = Wire<UISprite>("Skill1", stats.transform, stats, "OnButtonSkill");
         stats.buttonSkill2 = Wire<UISprite>("Skill2", stats.transform, stats, "OnButtonSkill");
         stats.buttonSkill3 = Wire<UISprite>("Skill3", stats.transform, stats, "OnButtonSkill");
+        stats.containerCharacterStats = global::Build.Obj("CharacterStats", stats.transform);
+        stats.labDistance = Add<UILabel>("labDistance", stats.containerCharacterStats.transform);
+        stats.labTackle = Add<UILabel>("labTackle", stats.containerCharacterStats.transform);
+        stats.labShoot = Add<UILabel>("labShoot", stats.containerCharacterStats.transform);
+        stats.labResistance = Add<UILabel>("labResistance", stats.containerCharacterStats.transform);
+        stats.containerSpellStats = global::Build.Obj("SpellStats", stats.transform);
+        stats.labEffect = Add<UILabel>("labEffect", stats.containerSpellStats.transform);
+        stats.labTurns = Add<UILabel>("labTurns", stats.containerSpellStats.transform);
+        stats.labArea = Add<UILabel>("labArea", stats.containerSpellStats.transform);
+        stats.labAffect = Add<UILabel>("labAffect", stats.containerSpellStats.transform);
 
         ContainerCrest crest = panel.containerCrest = Add<ContainerCrest>("Crest", panel.transform);
         crest.crest = MakeCrest("Crest", crest.transform);

@@ -42,6 +42,21 @@ public class CardTests : IClassFixture<ServersFixture>
         Assert.Contains("[Card13]", servers.Player("swap", "wait 10", Deck, "wait 1", "show Deck/Card2/Card"));
     }
 
+    // The Winger's details, then the Energy drink's, then the Keeper's: each shows only the stats
+    // of its own kind.
+    [Fact]
+    public void CardDetailsShowOnlyTheStatsOfTheirKind()
+    {
+        string[] shows = Menu("details", Info(1).Concat(new[] { "call PanelCardStats.OnClose", "wait 1", "click Collection/Table/Card00_013",
+            "click Card00_013/Buttons/ButtonInfo", "wait 1", "show PanelCardStats", "call PanelCardStats.OnClose", "wait 1" })
+            .Concat(Info(2)).Append("show PanelCardStats").ToArray());
+
+        Assert.Contains("labEffect", shows[0]);
+        Assert.DoesNotContain("labDistance", shows[0]);
+        Assert.Contains("labDistance", shows[1]);
+        Assert.DoesNotContain("labEffect", shows[1]);
+    }
+
     [Fact]
     public void UpgradeSpendsCoinsAndCopiesAndReachesTheSavedProfile()
     {
