@@ -7,7 +7,7 @@ using SmartLocalization;
 /// PanelMenuTutorial at one tap target, whose Tap method does the real action and moves the phase on.
 /// Phases follow the declaration order of Structs.TutorialMenuPhase and are saved on the player
 /// (tutorial_menu_phase), so the tutorial resumes where it was left. Wait phases show nothing and
-/// are moved on by the screens they wait for.
+/// are moved on by the screens they wait for; one resumed after a quit goes on to the next phase.
 /// </summary>
 public class TutorialMenuDirector : MonoBehaviour
 {
@@ -26,6 +26,14 @@ public class TutorialMenuDirector : MonoBehaviour
 		if (GameManager.instance.tutorialMenuActive)
 		{
 			tutorialMenuPhase = (Structs.TutorialMenuPhase)GameManager.instance.playerManager.tutorial_menu_phase;
+			// A phase with no tap target waits on a screen that the quit closed: resume at the
+			// phase that screen would have led on to.
+			while (tutorialMenuPhase == Structs.TutorialMenuPhase.WaitOpenFreeChest || tutorialMenuPhase == Structs.TutorialMenuPhase.WaitAfterMaradona
+				|| tutorialMenuPhase == Structs.TutorialMenuPhase.TapShowDeckMaradona || tutorialMenuPhase == Structs.TutorialMenuPhase.WaitAfterPortero
+				|| tutorialMenuPhase == Structs.TutorialMenuPhase.WaitGoMenu || tutorialMenuPhase == Structs.TutorialMenuPhase.WaitOpenFreeChest2)
+			{
+				tutorialMenuPhase++;
+			}
 		}
 		else
 		{

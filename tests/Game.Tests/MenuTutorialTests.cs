@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The menu tutorial after the tutorial match, walked through PanelMenuTutorial's taps as a person
-/// taps them, with a restart in the middle, to its end: the match it starts won, a second free chest.
+/// taps them, with a restart in the middle of a wait phase, to its end: the match it starts won, a
+/// second free chest.
 /// </summary>
 public class MenuTutorialTests : IClassFixture<ServersFixture>
 {
@@ -24,11 +25,12 @@ public class MenuTutorialTests : IClassFixture<ServersFixture>
     [Fact]
     public void PhasesRunInOrderAndResumeAfterARestart()
     {
+        // Quit while the chest's rewards are on screen (WaitOpenFreeChest): the start after it
+        // goes on to the deck button.
         string chest = servers.Player("menu", TutorialTests.Match.Concat(new[] {
-            Tap + "FreeChest", "wait 1", Tap + "UnlockFreeChest", "wait 1", Tap + "OpenFreeChest", "wait 2",
-            Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2", Next, "wait 2" }).ToArray());
+            Tap + "FreeChest", "wait 1", Tap + "UnlockFreeChest", "wait 1", Tap + "OpenFreeChest", "wait 2" }).ToArray());
 
-        Assert.Equal(new[] { 1, 2, 3, 4 }, SavedPhases(chest));
+        Assert.Equal(new[] { 1, 2, 3 }, SavedPhases(chest));
         Assert.Contains("\"chest_slot0_state\": 0", servers.ServerData);
 
         using (Live player = new Live(servers, "menu"))
