@@ -163,6 +163,7 @@ public class AnalyticsManager : MonoBehaviour
         GameEvent gameEvent = new GameEvent("missionCompleted");
         AddDefaultParams(ref gameEvent);
         AddMissionParams(ref gameEvent);
+        AddMissionCompletedParams(ref gameEvent);
         RecordEvent(gameEvent);
 #endif
     }

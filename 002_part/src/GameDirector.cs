@@ -362,6 +362,7 @@ public class GameDirector : Photon.MonoBehaviour
         GameManager.instance.playerManager.pStats_goal_against++;
         int goalagainst = PersistentDataObject.instance.GetInt(INT_PARAMS.missionGoalsAgainst);
         PersistentDataObject.instance.SetInt(INT_PARAMS.missionGoalsAgainst, goalagainst + 1);
+        GameManager.instance.playerManager.SaveUser(PlayerManager.UserFields.stats_goal_against);
         AkSoundEngine.PostEvent("Game_Goal", this.gameObject);
         finishGame = gameScene.playerOpp.DoGoal();
       }
@@ -506,9 +507,10 @@ public class GameDirector : Photon.MonoBehaviour
     else
     {
       GameManager.instance.playerManager.pStats_matchs_ties++;
-      // On a tie the trophy change is cupsToWin minus the stadium win reward; for example 30 - 30
-      // gives 0.
-      GameManager.instance.playerManager.pCups += (cupsToWin - GameManager.instance.gameInfoManager.listStadiums[GameManager.instance.playerManager.pStadium].trophies_win);
+      // On a tie the stake taken before the match (from three wins) is given back: cupsToWin minus
+      // the stadium win reward. Under three wins nothing was staked and the cups stay.
+      if (GameManager.instance.playerManager.pStats_matchs_wins >= 3)
+        GameManager.instance.playerManager.pCups += (cupsToWin - GameManager.instance.gameInfoManager.listStadiums[GameManager.instance.playerManager.pStadium].trophies_win);
       GameManager.instance.playerManager.SaveUser(
         PlayerManager.UserFields.stats_matchs_ties,
         PlayerManager.UserFields.cups

@@ -22,7 +22,14 @@ public class Goal : MonoBehaviour
         if (collision.gameObject.CompareTag("Ball"))
         {
             // The tutorial counts only goals scored while its shot is running.
-            if (GameManager.instance.tutorialGameActive) { if (GameManager.instance.tutorialGameDirector.isShoting) EventsManager.CastDoGoalTutorial(); return; }
+            if (GameManager.instance.tutorialGameActive)
+            {
+                if (GameManager.instance.tutorialGameDirector.isShoting)
+                {
+                    EventsManager.CastDoGoalTutorial();
+                }
+                return;
+            }
             PersistentDataObject.instance.SetBool(BOOL_PARAMS.hizoGol, true);
             GameManager.instance.gameDirector.gameScene.ball.body.drag = (FP)(GameManager.instance.gameInfoManager.gameplayStat.ballDrag * 5f);
             // True when the ball enters the goal that belongs to the local player's id.

@@ -47,6 +47,24 @@ public class MatchTests : IClassFixture<ServersFixture>
             Assert.Equal(me > opp ? 2 : 1, saved.GetProperty("stats_matchs_wins").GetInt32());
             Assert.Equal(me < opp ? 1 : 0, saved.GetProperty("stats_matchs_loses").GetInt32());
             Assert.Equal(me == opp ? 1 : 0, saved.GetProperty("stats_matchs_ties").GetInt32());
+            Assert.Equal(opp, saved.GetProperty("stats_goal_against").GetInt32());
+        }
+    }
+
+    // A tie before three wins (the match ended at 0-0 on its first turn) gives back no stake, as
+    // none was taken: the cups stay at 0. The mission's event carries the match's figures.
+    [Fact]
+    public void TieBeforeThreeWinsLeavesTheCups()
+    {
+        using (Live player = Playing("tie"))
+        {
+            player.MyTurn();
+            string end = player.DoAll("call GameDirector.FinishGame", "wait 3", "call PanelGameover.GoHome", "wait 5");
+
+            JsonElement saved = JsonDocument.Parse(servers.ServerData).RootElement.GetProperty("players").EnumerateObject().Last().Value;
+            Assert.Equal(1, saved.GetProperty("stats_matchs_ties").GetInt32());
+            Assert.Equal(0, saved.GetProperty("cups").GetInt32());
+            Assert.Matches("DDNA event missionCompleted .*\"missionGoalsAgainst\":0,\"missionGoalsInFavor\":0,\"missionMoves\":0,\"missionWinTrophy\":0", end);
         }
     }
 
