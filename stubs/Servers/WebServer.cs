@@ -107,7 +107,7 @@ public class WebServer
 			case "refreshShop.php": return Encrypt(RefreshShop(Find(form["idplayers"]), Int(form["idstadium"])));
 			case "saveBuyAlignment.php": return Encrypt(BuyAlignment(Find(form["idPlayer"]), Int(form["idAlign"])));
 			case "getNextChest.php": return Encrypt(NextChest(Find(form["idPlayer"]), Int(form["idNext"])));
-			case "getRanking.php": return Encrypt(Ranking(form["locale"]));
+			case "getRanking.php": return Encrypt(Ranking(Int(form["idplayer"]), form["locale"]));
 			case "checkID.php": return Encrypt(CheckID(Int(form["idPlayer"]), Int(form["idType"]), form["id"]));
 			case "disableID.php": return SetField(form["idPlayer"], "isactive", 0);
 			case "disableFBMain.php": return SetField(form["idPlayer"], "ismainfacebook", 0);
@@ -195,6 +195,9 @@ public class WebServer
 
 	JObject UserInfo(JObject player)
 	{
+		// The daily offers are new on a player's first request of a new day.
+		if ((string)player["shop_day"] != DateTime.Now.ToString("yyyy-MM-dd"))
+			RefreshShop(player, (int)player["stadium"]);
 		JObject info = new JObject();
 		foreach (JProperty p in player.Properties().Where(p => p.Value.Type != JTokenType.Array))
 			info[p.Name] = p.Value;
@@ -269,6 +272,7 @@ public class WebServer
 		}
 		foreach (JProperty p in answer.Properties())
 			player[p.Name] = p.Value;
+		player["shop_day"] = DateTime.Now.ToString("yyyy-MM-dd");
 		Save();
 		return answer;
 	}
@@ -294,26 +298,31 @@ public class WebServer
 	/// <summary>
 	/// Every active player by cups (most first), and those of the asking player's country.
 	/// </summary>
-	JObject Ranking(string locale)
+	JObject Ranking(int idPlayer, string locale)
 	{
 		List<JObject> all = players.Properties().Select(p => (JObject)p.Value).Where(p => (int)p["isactive"] == 1)
 			.OrderByDescending(p => (int)p["cups"]).ThenBy(p => (int)p["idplayers"]).ToList();
 		return new JObject
 		{
-			["rankGlobal"] = Ranks(all),
-			["rankLocale"] = Ranks(all.Where(p => (string)p["locale"] == locale))
+			["rankGlobal"] = Ranks(all, idPlayer),
+			["rankLocale"] = Ranks(all.Where(p => (string)p["locale"] == locale).ToList(), idPlayer)
 		};
 	}
 
-	static JArray Ranks(IEnumerable<JObject> list)
+	/// <summary>
+	/// The top ten, then the rows around the asking player (up to five before), twenty rows at most,
+	/// each with its position in the list.
+	/// </summary>
+	static JArray Ranks(List<JObject> list, int idPlayer)
 	{
+		int from = Math.Max(10, list.FindIndex(p => (int)p["idplayers"] == idPlayer) - 5);
 		JArray ranks = new JArray();
-		foreach (JObject p in list)
+		foreach (JObject p in list.Where((p, i) => i < 10 || i >= from && i < from + 10))
 		{
 			string deck = "deck" + p["deckselected"] + "_";
 			ranks.Add(new JObject
 			{
-				["idPlayer"] = p["idplayers"], ["position"] = ranks.Count + 1, ["playerName"] = p["nickname"],
+				["idPlayer"] = p["idplayers"], ["position"] = list.IndexOf(p) + 1, ["playerName"] = p["nickname"],
 				["idFacebook"] = p["facebookaccount"], ["cups"] = p["cups"], ["idColor"] = p[deck + "idcolor"],
 				["idPattern"] = p[deck + "idpattern"], ["idDetail"] = p[deck + "iddetail"], ["idFlag"] = p["idflag"]
 			});
