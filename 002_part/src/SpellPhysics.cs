@@ -7,9 +7,9 @@ using UnityEngine;
 public class SpellPhysics : SpellBase
 {
     /// <summary>
-    /// A Player-tagged cap entering the zone is filtered by side and by kind (general is idCard 0,
-    /// character otherwise). Any existing spell of the same type on that cap is removed before this
-    /// one applies.
+    /// A Player-tagged cap entering the zone is filtered by side (mine, the rival's or both) and by
+    /// kind (general is idCard 0, character otherwise). Any existing spell of the same type on that
+    /// cap is removed before this one applies.
     /// </summary>
     protected void OnSyncedTriggerEnter(TSCollision2D collision)
     {
@@ -17,7 +17,8 @@ public class SpellPhysics : SpellBase
         {
             CapController capController = collision.gameObject.GetComponent<CapController>();
             if (stats.affect.Equals(Structs.Affect.Friends) && capController.playerController.ItsMine ||
-               stats.affect.Equals(Structs.Affect.Enemy) && !capController.playerController.ItsMine)
+               stats.affect.Equals(Structs.Affect.Enemy) && !capController.playerController.ItsMine ||
+               stats.affect.Equals(Structs.Affect.Both))
             {
                 if ((capController.cardPlayer.idCard == 0 && stats.affectCharacter.Equals(Structs.AffectCharacter.OnlyGeneral)) ||
                     (capController.cardPlayer.idCard != 0 && stats.affectCharacter.Equals(Structs.AffectCharacter.OnlyCharacter)) ||
@@ -45,7 +46,8 @@ public class SpellPhysics : SpellBase
         {
             CapController capController = collision.gameObject.GetComponent<CapController>();
             if (stats.affect.Equals(Structs.Affect.Friends) && capController.playerController.ItsMine ||
-               stats.affect.Equals(Structs.Affect.Enemy) && !capController.playerController.ItsMine)
+               stats.affect.Equals(Structs.Affect.Enemy) && !capController.playerController.ItsMine ||
+               stats.affect.Equals(Structs.Affect.Both))
             {
                 if ((capController.cardPlayer.idCard == 0 && stats.affectCharacter.Equals(Structs.AffectCharacter.OnlyGeneral)) ||
                     (capController.cardPlayer.idCard != 0 && stats.affectCharacter.Equals(Structs.AffectCharacter.OnlyCharacter)) ||

@@ -48,8 +48,9 @@ public class SpellsBank : MonoBehaviour
         spell.fxAreaType = fxArea;
         spell.tsCollider2D = go.AddComponent<TSCircleCollider2D>();
         spell.tsCollider2D.isTrigger = true;
-        // Blank stats, as a serialized field would hold, so the prefab can answer CheckPlayer.
-        spell.stats = new GameInfoManager.CardSpellStats();
+        // The spell's own stats from the game data, as a serialized field would hold them, so the
+        // prefab can answer CheckPlayer.
+        spell.stats = GameManager.instance.gameInfoManager.listCardSpells[listSpells.Count];
         listSpells.Add(spell);
         return spell;
     }

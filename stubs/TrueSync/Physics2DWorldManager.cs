@@ -58,9 +58,11 @@ namespace Photon.TrueSync
             }
         }
 
+        // A collider without a rigid body has a static body of its own, so a null body is no
+        // collider's and removes nothing.
         public void RemoveBody(TSRigidBody2D body)
         {
-            colliders.RemoveAll(c => c == null || c.Body == body);
+            colliders.RemoveAll(c => c == null || body != null && c.Body == body);
         }
 
         internal void RemoveCollider(TSCollider2D collider)

@@ -108,6 +108,29 @@ public class MatchTests : IClassFixture<ServersFixture>
         }
     }
 
+    // Ice cast on the ball on the first turn (by the first new player whose opening hand holds
+    // it): once Ice has ended, the pitch keeps its walls and goals and the match goes on to a goal.
+    [Fact]
+    public void GoalCountsAfterASpellHasEnded()
+    {
+        for (int i = 0; ; i++)
+        {
+            using (Live player = Playing("spell" + i))
+            {
+                player.MyTurn();
+                int n = Regex.Matches(player.Do("show UI Root/Camera/PanelGame/UICardGameManager"), "spriteCard \\[Card(\\d+)\\]").Take(4)
+                    .ToList().FindIndex(m => m.Groups[1].Value == "12");
+                if (n < 0)
+                    continue;
+                player.DoAll("card " + n, "drop GameScene/Ball");
+
+                string played = player.PlayToTheEnd();
+                Assert.Matches("GOL (True|False)", played.Substring(played.IndexOf("SpellIce(Clone) TURNS 0")));
+                return;
+            }
+        }
+    }
+
     [Fact]
     public void AlteredStateEndsAfterItsTurns()
     {
