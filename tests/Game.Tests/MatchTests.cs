@@ -113,7 +113,7 @@ public class MatchTests : IClassFixture<ServersFixture>
     [Fact]
     public void GoalCountsAfterASpellHasEnded()
     {
-        for (int i = 0; ; i++)
+        for (int i = 0; i < 10; i++)
         {
             using (Live player = Playing("spell" + i))
             {
@@ -129,6 +129,7 @@ public class MatchTests : IClassFixture<ServersFixture>
                 return;
             }
         }
+        Assert.Fail("no opening hand of ten held Ice");
     }
 
     [Fact]
