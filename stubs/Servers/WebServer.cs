@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 
 public class WebServer
 {
-	const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
+	const string TimeFormat = "yyyy-MM-dd HH:mm:ss", DayFormat = "yyyy-MM-dd";
 	static readonly string[] AccountFields = { "googleaccount", "iosaccount", "facebookaccount" };
 
 	readonly JObject data;
@@ -196,7 +196,7 @@ public class WebServer
 	JObject UserInfo(JObject player)
 	{
 		// The daily offers are new on a player's first request of a new day.
-		if ((string)player["shop_day"] != DateTime.Now.ToString("yyyy-MM-dd"))
+		if ((string)player["shop_day"] != DateTime.Now.ToString(DayFormat))
 			RefreshShop(player, (int)player["stadium"]);
 		JObject info = new JObject();
 		foreach (JProperty p in player.Properties().Where(p => p.Value.Type != JTokenType.Array))
@@ -272,7 +272,7 @@ public class WebServer
 		}
 		foreach (JProperty p in answer.Properties())
 			player[p.Name] = p.Value;
-		player["shop_day"] = DateTime.Now.ToString("yyyy-MM-dd");
+		player["shop_day"] = DateTime.Now.ToString(DayFormat);
 		Save();
 		return answer;
 	}
@@ -317,12 +317,13 @@ public class WebServer
 	{
 		int from = Math.Max(10, list.FindIndex(p => (int)p["idplayers"] == idPlayer) - 5);
 		JArray ranks = new JArray();
-		foreach (JObject p in list.Where((p, i) => i < 10 || i >= from && i < from + 10))
+		foreach (int i in Enumerable.Range(0, list.Count).Where(i => i < 10 || i >= from && i < from + 10))
 		{
+			JObject p = list[i];
 			string deck = "deck" + p["deckselected"] + "_";
 			ranks.Add(new JObject
 			{
-				["idPlayer"] = p["idplayers"], ["position"] = list.IndexOf(p) + 1, ["playerName"] = p["nickname"],
+				["idPlayer"] = p["idplayers"], ["position"] = i + 1, ["playerName"] = p["nickname"],
 				["idFacebook"] = p["facebookaccount"], ["cups"] = p["cups"], ["idColor"] = p[deck + "idcolor"],
 				["idPattern"] = p[deck + "idpattern"], ["idDetail"] = p[deck + "iddetail"], ["idFlag"] = p["idflag"]
 			});
