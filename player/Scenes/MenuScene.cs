@@ -432,9 +432,13 @@ static class MenuScene
         ranking.scrollRankGlobal = Add<UIScrollView>("Global", ranking.transform);
         ranking.gridRankGlobal = Add<UIGrid>("Grid", ranking.scrollRankGlobal.transform);
         ranking.listRankGlobal = Items(RankRows, i => Rank(ranking.gridRankGlobal.transform, i));
+        ranking.rankGlobalSeparator = global::Build.Obj("Separator", ranking.scrollRankGlobal.transform);
+        ranking.labRankReachGlobal = Add<UILabel>("labRankReachGlobal", ranking.rankGlobalSeparator.transform);
         ranking.scrollRankLocal = Add<UIScrollView>("Locale", ranking.transform);
         ranking.gridRankLocal = Add<UIGrid>("Grid", ranking.scrollRankLocal.transform);
         ranking.listRankLocal = Items(RankRows, i => Rank(ranking.gridRankLocal.transform, i));
+        ranking.rankLocalSeparator = global::Build.Obj("Separator", ranking.scrollRankLocal.transform);
+        ranking.labRankReachLocale = Add<UILabel>("labRankReachLocale", ranking.rankLocalSeparator.transform);
         match.panelNews = Panel<PanelNews>("PanelNews", modals, false);
         return match;
     }
