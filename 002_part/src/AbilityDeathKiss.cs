@@ -20,9 +20,10 @@ public class AbilityDeathKiss : AbilityBase
                 StartCoroutine(WaitForKillArea(cap));
             }
         }
-        else if (amount == 2)
+        else if (amount == 2 && cap.elements.character.abilityController.listAbilities.Count > 0)
         {
-            // amount 2 copies its radius onto the first ability in the owner's list.
+            // amount 2 copies its radius onto the first ability in the owner's list, when there is
+            // one already.
             cap.elements.character.abilityController.listAbilities[0].radius = radius;
         }
     }

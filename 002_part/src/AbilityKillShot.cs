@@ -19,9 +19,8 @@ public class AbilityKillShot : AbilityBase
 				r = Random.Range(0, 5);
 			}
 			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && num < 100);
-			// Also true when the last try hit a cap without actions, so UseActions can be called
-			// on it.
-			if (num <= 100)
+			// The last try may still have hit a cap without actions.
+			if (capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions())
 			{
 				capController.playerController.playerControllerOpp.listCaps[r].characterActions.UseActions(throwBall: true);
 			}
@@ -40,7 +39,7 @@ public class AbilityKillShot : AbilityBase
 				r = Random.Range(0, 5);
 			}
 			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && num < 100);
-			if (num > 100)
+			if (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions())
 			{
 				return;
 			}
@@ -54,7 +53,7 @@ public class AbilityKillShot : AbilityBase
 			}
 			while (!capController.playerController.playerControllerOpp.listCaps[r2].characterActions.HasActions() && num2 < 100);
 			capController.playerController.playerControllerOpp.listCaps[r].characterActions.UseActions(throwBall: true);
-			if (num2 <= 100)
+			if (capController.playerController.playerControllerOpp.listCaps[r2].characterActions.HasActions())
 			{
 				capController.playerController.playerControllerOpp.listCaps[r2].characterActions.UseActions(throwBall: true);
 			}

@@ -88,10 +88,10 @@ public class CapController : Photon.MonoBehaviour
             // A selected character card targets any of my tokens; an instant spell targets mine
             // unless it only affects enemies. Spell targets are also split by character id: 0
             // counts as a token without a character, so OnlyCharacter spells skip it and
-            // NotCharacter spells skip tokens with a character. For spells the selected flag is
-            // not checked here.
+            // NotCharacter spells skip tokens with a character. A deselected card of either kind
+            // takes the tokens back to playable.
             if ((selected && cardStat.cardType == Structs.CardType.Character ||
-                (cardStat.cardType == Structs.CardType.Spell && GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].type == Structs.SpellType.InstantAction &&
+                (selected && cardStat.cardType == Structs.CardType.Spell && GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].type == Structs.SpellType.InstantAction &&
                 GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affect != Structs.Affect.Enemy &&
                 ((GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.OnlyCharacter && elements.character.idCharacter == 0) ||
                 (GameManager.instance.gameInfoManager.listCardSpells[cardStat.idType].affectCharacter != Structs.AffectCharacter.OnlyGeneral && elements.character.idCharacter > 0)))))

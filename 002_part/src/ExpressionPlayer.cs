@@ -22,7 +22,8 @@ public class ExpressionPlayer : MonoBehaviour {
         icon.spriteName = "Spr_P" + playerNumber + "Dialog" + idCommand.ToString("D2");
         icon.MakePixelPerfect();
         transform.localScale = Vector3.zero;
-        transform.localEulerAngles = Vector3.zero;
+        // The shake rotates the icon, so a killed one is undone there.
+        icon.transform.localEulerAngles = Vector3.zero;
         seq = DOTween.Sequence();
         seq.Append(transform.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack)).Append(icon.transform.DOShakeRotation(2f, new Vector3(0, 0, 70), 5, 10f, false)).Append(transform.DOScale(Vector3.zero, 0.3f));
         seq.Play();

@@ -283,14 +283,15 @@ public class FacebookDirector : MonoBehaviour
 
   public void Login()
   {
-    // Before initialization, Init is called instead and OnInitComplete performs the login only if
-    // isWantConnection is already true.
+    // Before initialization, Init is called instead and OnInitComplete performs the login, as
+    // isWantConnection is now true.
     if (isInitialized)
     {
       CallFBLogin();
     }
     else
     {
+      isWantConnection = true;
       Init();
     }
     AnalyticsManager.instance.SocialLogin();

@@ -11,6 +11,11 @@ public class FriendsManager : MonoBehaviour
     EventsManager.OnGetFriend += OnAddFacebookFriend;
   }
 
+  private void OnDestroy()
+  {
+    EventsManager.OnGetFriend -= OnAddFacebookFriend;
+  }
+
   /// <summary>
   /// Friends arriving from the event are appended without a duplicate check, and their picture is
   /// requested right away.

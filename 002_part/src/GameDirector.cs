@@ -91,6 +91,7 @@ public class GameDirector : Photon.MonoBehaviour
         {
           isExtendedTurns = true;
           remainTime = GameManager.instance.gameInfoManager.gameplayStat.gameExtendedTime * 1000;
+          lastTimeSec = GameManager.instance.gameInfoManager.gameplayStat.gameExtendedTime;
           panelExtendedTime.ShowWithHide(1);
           // Resets the countdown marker so the last-ten-seconds warnings fire again during
           // extended time.
@@ -253,8 +254,9 @@ public class GameDirector : Photon.MonoBehaviour
   }
 
   /// <summary>
-  /// Only acts while preparation is still running; once PrepareMatch has finished, cancelling has
-  /// no effect.
+  /// Acts while startMatchRoutine is set: during preparation, and after it too, as PrepareMatch
+  /// does not clear it, so an opponent who leaves while the caps are placed after a goal also ends
+  /// the match.
   /// </summary>
   private void CancelInitMatch()
   {
@@ -344,9 +346,9 @@ public class GameDirector : Photon.MonoBehaviour
           GameManager.instance.playerManager.pStats_goal_favor++;
           int goalfavor = PersistentDataObject.instance.GetInt(INT_PARAMS.missionGoalsInFavor);
           PersistentDataObject.instance.SetInt(INT_PARAMS.missionGoalsInFavor, goalfavor + 1);
-          if (GameManager.instance.gameDirector.isMyTurn)
+          // A turn that timed out has no selected cap to credit.
+          if (GameManager.instance.gameDirector.isMyTurn && gameScene.capSeletedToShoot != null)
           {
-            // This assumes a selected cap exists whenever a goal is scored on our own turn.
             GameManager.instance.playerManager.AddGoalToCharacter(gameScene.capSeletedToShoot.elements.character.idCharacter);
           }
           GameManager.instance.playerManager.SaveUser(

@@ -117,9 +117,9 @@ public class Goal : MonoBehaviour
                     cap.capPhysics.goalRespawn = null;
                 }
 
-                // Braking force grows with speed, spin, mass and factorDrag; a piece that is not
-                // spinning gets no braking.
-                cap.capPhysics.AddForce(-cap.capPhysics.body.velocity * cap.capPhysics.body.angularVelocity * cap.capPhysics.body.mass * factorDrag);
+                // Braking force grows with speed, spin (either way), mass and factorDrag; a piece
+                // that is not spinning gets no braking.
+                cap.capPhysics.AddForce(-cap.capPhysics.body.velocity * (cap.capPhysics.body.angularVelocity < 0 ? -cap.capPhysics.body.angularVelocity : cap.capPhysics.body.angularVelocity) * cap.capPhysics.body.mass * factorDrag);
             }
         }
     }

@@ -22,6 +22,8 @@ public class GoalParticles : MonoBehaviour
 
     public void HideGoal()
     {
+        // The pop-in and shrink-out of ShowGoal must not bring the label back.
+        DOTween.Kill(labGoal.transform);
         labGoal.transform.localScale = Vector3.zero;
         mainParticles.Stop();
     }

@@ -22,12 +22,11 @@ public class LabelConfig : MonoBehaviour
     [ContextMenu("Reset")]
 	protected void Awake()
 	{
+		// The label is fetched first, so a later language change or OnEnable finds it even when
+		// the language manager was not there yet.
+		lab = GetComponent<UILabel>();
         if (Application.isPlaying && SmartLocalization.LanguageManager.Instance != null)
         {
-			// The label is only fetched in play mode with a language manager, so OnEnable's
-			// ChangeLanguage before that finds no label.
-			lab = GetComponent<UILabel>();
-
 			ChangeLanguage();
         }
     }

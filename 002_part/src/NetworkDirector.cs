@@ -367,8 +367,8 @@ public class NetworkDirector : PunBehaviour {
                 GameScene game = GameManager.instance.gameDirector.gameScene;
                 if (dataGameFromNet.listElementsFromNet.Count > 0)
                 {
-                    game.ball.body.position = new FPVector2(float.Parse(dataGameFromNet.listElementsFromNet[0].posX) * FP.One, float.Parse(dataGameFromNet.listElementsFromNet[0].posY) * FP.One);
-                    game.ball.body.rotation = float.Parse(dataGameFromNet.listElementsFromNet[0].rotation) * FP.One;
+                    game.ball.body.position = new FPVector2(float.Parse(dataGameFromNet.listElementsFromNet[0].posX, System.Globalization.CultureInfo.InvariantCulture) * FP.One, float.Parse(dataGameFromNet.listElementsFromNet[0].posY, System.Globalization.CultureInfo.InvariantCulture) * FP.One);
+                    game.ball.body.rotation = float.Parse(dataGameFromNet.listElementsFromNet[0].rotation, System.Globalization.CultureInfo.InvariantCulture) * FP.One;
                 }
                 bool adjust = false;
                 for (int i = 1; i < dataGameFromNet.listElementsFromNet.Count; i++)
@@ -378,8 +378,8 @@ public class NetworkDirector : PunBehaviour {
                     {
                         continue;
                     }
-                    FPVector2 pos = new FPVector2(float.Parse(item.posX) * FP.One, float.Parse(item.posY) * FP.One);
-                    FP rot = float.Parse(item.rotation) * FP.One;
+                    FPVector2 pos = new FPVector2(float.Parse(item.posX, System.Globalization.CultureInfo.InvariantCulture) * FP.One, float.Parse(item.posY, System.Globalization.CultureInfo.InvariantCulture) * FP.One);
+                    FP rot = float.Parse(item.rotation, System.Globalization.CultureInfo.InvariantCulture) * FP.One;
                     if (game.listPlayers[item.idPlayer - 1].listCaps[item.idElement].capPhysics.body.position != pos)
                     {
                         adjust = true;
@@ -486,9 +486,9 @@ public class NetworkDirector : PunBehaviour {
         DataGameFromNet.ElementData item = new DataGameFromNet.ElementData();
         item.idPlayer = 0;
         item.idElement = 0;
-        item.posX = (game.ball.Position.x.AsDouble()).ToString();
-        item.posY = (game.ball.Position.y.AsDouble()).ToString();
-        item.rotation = (game.ball.Rotation.AsDouble()).ToString();
+        item.posX = (game.ball.Position.x.AsDouble()).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        item.posY = (game.ball.Position.y.AsDouble()).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        item.rotation = (game.ball.Rotation.AsDouble()).ToString(System.Globalization.CultureInfo.InvariantCulture);
         dataGameFromNet.listElementsFromNet.Add(item);
         foreach (var player in game.listPlayers)
         {
@@ -497,9 +497,9 @@ public class NetworkDirector : PunBehaviour {
                 item = new DataGameFromNet.ElementData();
                 item.idPlayer = player.IDPlayer;
                 item.idElement = cap.idElement;
-                item.posX = (cap.capPhysics.Position.x.AsDouble()).ToString();
-                item.posY = (cap.capPhysics.Position.y.AsDouble()).ToString();
-                item.rotation = (cap.capPhysics.Rotation.AsDouble()).ToString();
+                item.posX = (cap.capPhysics.Position.x.AsDouble()).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                item.posY = (cap.capPhysics.Position.y.AsDouble()).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                item.rotation = (cap.capPhysics.Rotation.AsDouble()).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 item.actions = cap.characterActions.actions;
                 dataGameFromNet.listElementsFromNet.Add(item);
             }

@@ -51,6 +51,8 @@ public class PanelInfoMatch : PanelTransitions {
 			flagMe.gameObject.SetActive (false);
 			flagOpp.gameObject.SetActive (false);
 		} else {
+			flagMe.gameObject.SetActive (true);
+			flagOpp.gameObject.SetActive (true);
 			// Room property keys are "p" plus the player id plus a suffix; a missing key or
 			// non-integer value throws here.
 			flagMe.spriteName = "flag (" + int.Parse( PhotonNetwork.room.CustomProperties ["p" + GameManager.instance.networkDirector.myPlayerID + "flag"].ToString() ) + ")";	

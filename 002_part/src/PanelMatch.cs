@@ -337,7 +337,7 @@ public class PanelMatch : MonoBehaviour
 
     public void OnCoins()
     {
-        PlayerPrefs.DeleteAll();
+        GameManager.instance.menuDirector.topInfo.OnClickGold();
     }
 
     //=================

@@ -82,6 +82,7 @@ public class PanelNick : PanelTransitions
 
         inputNick.value = GameManager.instance.playerManager.nickname;
         Setup();
+        ActiveButtonSave();
 
         AndroidBack.instance.currentAction = OnClose;
     }

@@ -21,14 +21,18 @@ public class PanelPlayerLevel : PanelTransitions
     #region Inicialization    
     public void Setup()
     {
+        // The particles of an earlier level-up are not needed any more.
+        if (listUpgradeStat != null)
+            foreach (LevelUpCard.UpgradeStat stat in listUpgradeStat) Destroy(stat.particleStat.gameObject);
         listUpgradeStat = new List<LevelUpCard.UpgradeStat>();
         GameInfoManager.CardStats newLevel = GameManager.instance.gameInfoManager.listCards[0].Clone();
         prevStats = GameManager.instance.gameInfoManager.listCardCharacters[0].Clone();
         afterStats = GameManager.instance.gameInfoManager.listCardCharacters[0].Clone();
-        // Stats at pLevel and pLevel + 1 are both computed from fresh clones of entry 0, so the
-        // two results never share state; newLevel is reused only as a scratch output.
-        GameManager.instance.playerManager.cardsManager.CalculateCharacterProgress(0, GameManager.instance.playerManager.pLevel, null,ref prevStats,ref newLevel);
-        GameManager.instance.playerManager.cardsManager.CalculateCharacterProgress(0, GameManager.instance.playerManager.pLevel + 1, null, ref afterStats,ref newLevel);
+        // Stats at the level left (pLevel - 1) and at pLevel are both computed from fresh clones
+        // of entry 0, so the two results never share state; newLevel is reused only as a scratch
+        // output.
+        GameManager.instance.playerManager.cardsManager.CalculateCharacterProgress(0, GameManager.instance.playerManager.pLevel - 1, null,ref prevStats,ref newLevel);
+        GameManager.instance.playerManager.cardsManager.CalculateCharacterProgress(0, GameManager.instance.playerManager.pLevel, null, ref afterStats,ref newLevel);
         // After this call afterStats holds only the per-stat gain, not a total, which is why each
         // branch below tests it against zero.
         afterStats.SetDiferenceStats(prevStats);

@@ -69,6 +69,8 @@ public class PanelTransitions : MonoBehaviour
     /// </summary>
     public virtual void Show(float delay = 0.0f)
     {
+        // A fade-out still running must not switch the panel off once it is shown again.
+        CancelInvoke("DesactiveInTime");
         gameObject.SetActive(true);
 
         if (type == TypeTransitions.None)

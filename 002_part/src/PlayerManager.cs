@@ -353,7 +353,8 @@ public class PlayerManager : MonoBehaviour
                     isUserLoaded = true;
                 }
             } catch {
-
+                // A reply that can't be read is handled as a failed request.
+                GameManager.instance.networkDirector.CheckConnectionAndReconnect();
             }
         }
     }
@@ -379,6 +380,13 @@ public class PlayerManager : MonoBehaviour
 
         if (isTimeout || post.error != null)
         {
+            // The changes that did not reach the server go back to the pool, under those made
+            // since, and are sent again.
+            PoolSaveData unsaved = new PoolSaveData();
+            JsonUtility.FromJsonOverwrite(json, unsaved);
+            foreach (FieldValue field in poolSaveData.listFieldsValues) unsaved.AddFieldValue(field.key, field.value);
+            unsaved.listSaveCards.AddRange(poolSaveData.listSaveCards);
+            poolSaveData = unsaved;
             GameManager.instance.networkDirector.CheckConnectionAndReconnect();
         }
         else {

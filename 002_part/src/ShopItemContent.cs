@@ -40,11 +40,13 @@ public class ShopItemContent : ShopBaseContent
         if (content.contentType == Structs.ShopContentType.Card)
         {
             GameInfoManager.CardStats cardStat = GameManager.instance.gameInfoManager.listCards[content.idType];
+            labName.text = SmartLocalization.LanguageManager.Instance.GetTextValue((cardStat.cardType == Structs.CardType.Character ? "Character" : "Spell") + cardStat.idType.ToString("D2") + "Name");
             labSurname.text = SmartLocalization.LanguageManager.Instance.GetTextValue("InventaryRarity" + cardStat.cardRarity);
         }
         else if(content.contentType == Structs.ShopContentType.Alignment)
     		{
     				labName.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Alignment"+content.idType.ToString("D2")+"Name");
+    				labSurname.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Alignment"+content.idType.ToString("D2")+"Surname");
     		}
 	}
 

@@ -95,7 +95,9 @@ public abstract class SpellBase : MonoBehaviour
 
         yield return new WaitForSeconds(3f);
 
-        FinishSpell();
+        // One coroutine runs per cap; the spell ends once, with the last cap's.
+        if (cap == listCapsAffected[listCapsAffected.Count - 1])
+            FinishSpell();
     }
 
     public virtual void ApplyEffect(GameObject element)
@@ -213,7 +215,7 @@ public abstract class SpellBase : MonoBehaviour
         {
             foreach (CapController element in listCapsAffected)
             {
-                // Each cap gets its own coroutine, and each coroutine calls FinishSpell after its
+                // Each cap gets its own coroutine; the last cap's calls FinishSpell after its
                 // action.
                 StartCoroutine(InstantActionDelay(0.5f, element));
             }

@@ -2,17 +2,17 @@ using UnityEngine;
 
 public class SpellOvation : SpellStats
 {
-    FXSettings particlesActived;
+    FXSettings particlesActived, particlesActivedBlue;
 
     protected override void ActivateFX()
     {
         base.ActivateFX();
 
-        // When the spell affects both teams, both effects play, but only the red handle is kept
-        // for DeactivateFX.
+        // When the spell affects both teams, both effects play, and both handles are kept for
+        // DeactivateFX.
         if (stats.affect != Structs.Affect.Enemy)
         {
-            particlesActived = GameManager.instance.fxManager.Play(FX_TYPE.FX_SPELL_CONFETTI_BLUE);
+            particlesActivedBlue = GameManager.instance.fxManager.Play(FX_TYPE.FX_SPELL_CONFETTI_BLUE);
         }
 
         if (stats.affect != Structs.Affect.Friends)
@@ -28,6 +28,10 @@ public class SpellOvation : SpellStats
         if (particlesActived != null)
         {
             GameManager.instance.fxManager.StopAtEnd(particlesActived);
+        }
+        if (particlesActivedBlue != null)
+        {
+            GameManager.instance.fxManager.StopAtEnd(particlesActivedBlue);
         }
     }
 }

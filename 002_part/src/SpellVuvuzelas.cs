@@ -2,17 +2,17 @@ using UnityEngine;
 
 public class SpellVuvuzelas : SpellStats
 {
-    FXSettings particlesActived;
+    FXSettings particlesActived, particlesActivedBlue;
 
     protected override void ActivateFX()
     {
         base.ActivateFX();
 
-        // Colors are reversed compared with SpellOvation, and when both teams are affected, only
-        // the last played handle is kept for stopping.
+        // Colors are reversed compared with SpellOvation; when both teams are affected, both
+        // handles are kept for stopping.
         if (stats.affect != Structs.Affect.Friends)
         {
-            particlesActived = GameManager.instance.fxManager.Play(FX_TYPE.FX_SPELL_VUVUZELA_BLUE);
+            particlesActivedBlue = GameManager.instance.fxManager.Play(FX_TYPE.FX_SPELL_VUVUZELA_BLUE);
         }
 
         if (stats.affect != Structs.Affect.Enemy)
@@ -28,6 +28,10 @@ public class SpellVuvuzelas : SpellStats
         if (particlesActived != null)
         {
             GameManager.instance.fxManager.StopAtEnd(particlesActived);
+        }
+        if (particlesActivedBlue != null)
+        {
+            GameManager.instance.fxManager.StopAtEnd(particlesActivedBlue);
         }
     }
 }

@@ -431,11 +431,15 @@ public class TutorialGameDirector : MonoBehaviour
 
         this.isShoting = false;
 
-        // A goal on the hard shot leaves the flow stuck here: no NextPhase and no retry. Only a
-        // miss advances the tutorial, since this step teaches that a plain cap can't score from
-        // this spot.
+        // Only a miss advances the tutorial, since this step teaches that a plain cap can't score
+        // from this spot: a goal puts cap and ball back and shows the same shot step again.
         if (this.isGoal)
         {
+            capTutorial.capPhysics.capReposition.Reposition(capTutorial, new List<Vector3> { new Vector3(0f, -8f) }, 0f, 0.5f, 0f, true, true);
+            capTutorial.elements.character.characterAnimator.DoUpdateFactorSpeed(1f);
+            ball.capReposition.Reposition(new List<Vector3>() { new Vector3(0f, 7f) }, 0f, 0.5f, 0f, true, true);
+
+            ShowHardAttack();
         }
         else
         {
@@ -511,6 +515,8 @@ public class TutorialGameDirector : MonoBehaviour
         // shot.
         capTutorial.elements.character.abilityController.ClearAbilities();
 
+        // The summon hint's loop ends before the shot hint's begins.
+        handShotSeq.Kill();
         ShowIrishShot();
     }
 
@@ -860,6 +866,7 @@ public class TutorialGameDirector : MonoBehaviour
         capTutorial.characterActions.actions = 10000;
         capTutorial.capParticles.DoPlayable();
 
+        handShotSeq.Kill();
         ShowChipShot();
     }
 

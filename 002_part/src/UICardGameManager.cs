@@ -227,11 +227,11 @@ public class UICardGameManager : MonoBehaviour
             stringDeckCards += GameManager.instance.gameInfoManager.listCards[ card.Key ].cardName + ":" + GameManager.instance.gameDirector.panelGame.uiCardGameManager.listDeck[i].level;
             sumElixir += GameManager.instance.gameInfoManager.listCards[ card.Key ].costElixir;
         }
-        // Both players write their decks as the match begins, so the opponent's is not in the room
-        // yet (reading it throws); the own deck stands in for it.
-        for (int i = 0; i < cardsDeck; i++)
+        // Both players write their decks as the match begins, so the opponent's may not be in the
+        // room yet, and the computer has none: only the opponent's cards already there are counted.
+        for (int i = 0; i < cardsDeck && PhotonNetwork.room.CustomProperties.ContainsKey("p" + GameManager.instance.networkDirector.oppPlayerID + "c" + i + "L"); i++)
         {
-            KeyValuePair<int, int> card = GameManager.instance.networkDirector.GetCardDeck(GameManager.instance.networkDirector.myPlayerID, i);
+            KeyValuePair<int, int> card = GameManager.instance.networkDirector.GetCardDeck(GameManager.instance.networkDirector.oppPlayerID, i);
             stringDeckCardsEnemy += GameManager.instance.gameInfoManager.listCards[ card.Key ].cardName + ":" + card.Value;
             sumElixirEnemy += GameManager.instance.gameInfoManager.listCards[ card.Key ].costElixir;
         }

@@ -32,5 +32,7 @@ namespace UnityEngine
 
         // Calls the method by name after time seconds of scaled time.
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.now + time));
+
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
 }

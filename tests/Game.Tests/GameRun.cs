@@ -19,14 +19,27 @@ public sealed class ServersFixture : IDisposable
 {
     public readonly int WebPort = FreePort(), PhotonPort = FreePort();
     public readonly string Folder = Directory.CreateTempSubdirectory("game-tests-").FullName;
-    readonly Process servers;
+    Process servers;
 
     public ServersFixture()
+    {
+        Run();
+    }
+
+    // The servers program on the fixture's ports and data, once both ports answer; Stop ends it,
+    // as when the servers can't be reached, and Run starts it again.
+    public void Run()
     {
         servers = Start("Servers.dll", "--web-port " + WebPort + " --photon-port " + PhotonPort + " --data " + Path.Combine(Folder, "server"));
         servers.BeginOutputReadLine();
         for (int i = 0; i < 600 && !(Listening(WebPort) && Listening(PhotonPort)); i++)
             Thread.Sleep(100);
+    }
+
+    public void Stop()
+    {
+        servers.Kill();
+        servers.WaitForExit();
     }
 
     public string ServerData => File.ReadAllText(Path.Combine(Folder, "server", "players.json"));
@@ -97,8 +110,7 @@ public sealed class ServersFixture : IDisposable
 
     public void Dispose()
     {
-        servers.Kill();
-        servers.WaitForExit();
+        Stop();
     }
 }
 

@@ -79,6 +79,7 @@ public class MatchTests : IClassFixture<ServersFixture>
 
         Assert.Contains("GOL False", output);
         Assert.DoesNotContain("GOL True", output);
+        Assert.Contains("\"missionDeckEnemy\":\"\"", output); // the computer plays no cards
         Assert.Equal(new[] { "0", "1" }, Regex.Matches(output, "labPlayerScore \"(\\d)\"").Select(m => m.Groups[1].Value));
     }
 

@@ -22,14 +22,16 @@ public class ScreenTests : IClassFixture<ServersFixture>
     [Fact]
     public void NicknameAndFlagReachTheSavedProfile()
     {
-        string[] shows = Menu("nick", "call PanelMatch.OnOpenProfile", "call PanelProfile.OnEditNick", "click Flags/Flag007",
+        string[] shows = Menu("nick", "call PanelMatch.OnOpenProfile", "call PanelProfile.OnEditNick", "click Flags/Flag003", "call PanelNick.OnClose",
+            "call PanelProfile.OnEditNick", "show PanelNick/ButtonSave", "click Flags/Flag007",
             "show PanelNick/ButtonSave", "type InputNick Alice", "show PanelNick/ButtonSave", "type InputNick ", "show PanelNick/ButtonSave",
             "type InputNick Alice", "call PanelNick.OnSave", "wait 2", "show PanelProfile/labPlayer");
 
-        Assert.Contains("ButtonSave is not active", shows[0]); // the default name kept
-        Assert.StartsWith("ButtonSave\n", shows[1]);
-        Assert.Contains("ButtonSave is not active", shows[2]); // no name
-        Assert.Contains("labPlayer \"Alice\"", shows[3]);
+        Assert.Contains("ButtonSave is not active", shows[0]); // opened again on the default name
+        Assert.Contains("ButtonSave is not active", shows[1]); // the default name kept
+        Assert.StartsWith("ButtonSave\n", shows[2]);
+        Assert.Contains("ButtonSave is not active", shows[3]); // no name
+        Assert.Contains("labPlayer \"Alice\"", shows[4]);
         Assert.Contains("\"nickname\": \"Alice\"", servers.ServerData);
         Assert.Contains("\"idflag\": 7", servers.ServerData);
 
@@ -39,11 +41,30 @@ public class ScreenTests : IClassFixture<ServersFixture>
         Assert.Contains("Flag [flag (7)]", restart);
     }
 
+    // A nickname saved while the servers can't be reached is sent again, and kept, once they are
+    // back.
+    [Fact]
+    public void NicknameSavedWhileTheServersAreDownIsKeptOnceTheyAreBack()
+    {
+        using (Live player = new Live(servers, "down"))
+        {
+            player.DoAll(TutorialTests.Match);
+            servers.Stop();
+            player.DoAll("call PanelMatch.OnOpenProfile", "call PanelProfile.OnEditNick", "click Flags/Flag007", "type InputNick Carla",
+                "call PanelNick.OnSave", "wait 3");
+            servers.Run();
+            player.Do("wait 3");
+        }
+        Assert.Contains("\"nickname\": \"Carla\"", servers.ServerData);
+    }
+
+    // The match screen's coins button leaves the settings kept on the phone.
     [Fact]
     public void LanguageSwitchRelabelsTheScreenAndSettingsSurviveARestart()
     {
         string[] shows = Menu("lang", "call PanelMatch.OnOpenProfile", "show PanelProfile/TitleLevel", "call PanelMenu.OnSettings",
-            "call PanelSettings.OnLanguage", "call PanelSettings.OnMusic", "show PanelProfile/TitleLevel", "show ContainerDeck/Deck/LabelAverage");
+            "call PanelSettings.OnLanguage", "call PanelSettings.OnMusic", "show PanelProfile/TitleLevel", "show ContainerDeck/Deck/LabelAverage",
+            "call PanelMatch.OnCoins");
 
         Assert.Contains("TitleLevel \"Level\"", shows[0]);
         Assert.Contains("TitleLevel \"Nivel\"", shows[1]);
