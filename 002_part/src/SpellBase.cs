@@ -161,7 +161,7 @@ public abstract class SpellBase : MonoBehaviour
             stats.affect = Structs.Affect.Friends;
         }
 
-        bool instance = Init();
+        bool started = Init();
 
         if (stats.type == Structs.SpellType.ForTurnsZone)
         {
@@ -221,12 +221,12 @@ public abstract class SpellBase : MonoBehaviour
             }
         }
 
-        if (instance)
+        if (started)
         {
             AkSoundEngine.PostEvent("Spell" + stats.idCard.ToString("D2"), gameObject);
         }
 
-        return instance;
+        return started;
     }
 
     /// <summary>
