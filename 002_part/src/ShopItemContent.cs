@@ -155,7 +155,7 @@ public class ShopItemContent : ShopBaseContent
 			GameManager.instance.playerManager.GetType ().GetField ("shop_card" + idOrder + "_used").SetValue (GameManager.instance.playerManager, 1);
 			// The save-field enum is computed from the slot. For example, idOrder 2 gives value
 			// 110, with a step of 3 between slots, so changing the enum order breaks this.
-			fields.Add ((PlayerManager.UserFields)(104 + idOrder * 3));
+			fields.Add (PlayerManager.UserFields.shop_card0_used + idOrder * 3);
 			used = true;
 			Setup();
 		}
