@@ -10,15 +10,15 @@ public class AbilityKillShot : AbilityBase
 		if (amount == 1f && capController.elements.character.abilityController.listAbilities.Count < 3)
 		{
 			int r;
-			int num = 0;
+			int tries = 0;
 			// Picks a random enemy cap among the first five that still has actions, giving up
 			// after 100 tries.
 			do
 			{
-				num++;
+				tries++;
 				r = Random.Range(0, 5);
 			}
-			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && num < 100);
+			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && tries < 100);
 			// The last try may still have hit a cap without actions.
 			if (capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions())
 			{
@@ -32,26 +32,26 @@ public class AbilityKillShot : AbilityBase
 				return;
 			}
 			int r;
-			int num = 0;
+			int tries = 0;
 			do
 			{
-				num++;
+				tries++;
 				r = Random.Range(0, 5);
 			}
-			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && num < 100);
+			while (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions() && tries < 100);
 			if (!capController.playerController.playerControllerOpp.listCaps[r].characterActions.HasActions())
 			{
 				return;
 			}
 			// The second pick may land on the same cap as the first.
 			int r2;
-			int num2 = 0;
+			int tries2 = 0;
 			do
 			{
-				num2++;
+				tries2++;
 				r2 = Random.Range(0, 5);
 			}
-			while (!capController.playerController.playerControllerOpp.listCaps[r2].characterActions.HasActions() && num2 < 100);
+			while (!capController.playerController.playerControllerOpp.listCaps[r2].characterActions.HasActions() && tries2 < 100);
 			capController.playerController.playerControllerOpp.listCaps[r].characterActions.UseActions(throwBall: true);
 			if (capController.playerController.playerControllerOpp.listCaps[r2].characterActions.HasActions())
 			{
