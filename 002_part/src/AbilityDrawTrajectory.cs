@@ -90,33 +90,32 @@ public class AbilityDrawTrajectory : AbilityBase
 		RaycastHit hitInfo;
 		// Sphere cast with the cap's own radius, so the hit point is where the cap's edge would
 		// first touch, up to 100 units out.
-		bool flag = Physics.SphereCast(cap.transform.position, radius, (Vector3)cap.capDirection.DragDirection, out hitInfo, 100f, 4199424);
-		if (flag)
+		if (Physics.SphereCast(cap.transform.position, radius, (Vector3)cap.capDirection.DragDirection, out hitInfo, 100f, 4199424))
 		{
 			linePath1.gameObject.SetActive(value: true);
 			linePath1.transform.position = cap.transform.position;
 			sphereHit1.gameObject.SetActive(value: true);
-			Vector3 vector = cap.transform.position + (Vector3)cap.capDirection.DragDirection.normalized * hitInfo.distance;
-			sphereHit1.transform.position = vector;
-			linePath1.transform.LookAt(vector);
+			Vector3 hitPoint = cap.transform.position + (Vector3)cap.capDirection.DragDirection.normalized * hitInfo.distance;
+			sphereHit1.transform.position = hitPoint;
+			linePath1.transform.LookAt(hitPoint);
 			// Distance is turned into a particle age; for example, a hit 10 units away hides
 			// particles older than 2.
-			float num = Vector3.Distance(cap.transform.position, vector) / 5f;
-			ParticleSystem.Particle[] array = new ParticleSystem.Particle[linePath1.main.maxParticles];
-			linePath1.GetParticles(array);
-			for (int i = 0; i < array.Length; i++)
+			float maxAge = Vector3.Distance(cap.transform.position, hitPoint) / 5f;
+			ParticleSystem.Particle[] particles = new ParticleSystem.Particle[linePath1.main.maxParticles];
+			linePath1.GetParticles(particles);
+			for (int i = 0; i < particles.Length; i++)
 			{
 				// Particles past that age are shrunk to zero so the line stops at the hit point.
-				if (array[i].startLifetime - array[i].remainingLifetime > num)
+				if (particles[i].startLifetime - particles[i].remainingLifetime > maxAge)
 				{
-					array[i].startSize = 0f;
+					particles[i].startSize = 0f;
 				}
 				else
 				{
-					array[i].startSize = 0.75f;
+					particles[i].startSize = 0.75f;
 				}
 			}
-			linePath1.SetParticles(array, array.Length);
+			linePath1.SetParticles(particles, particles.Length);
 			linePath2.gameObject.SetActive(value: false);
 			sphereHit2.gameObject.SetActive(value: false);
 			linePathContact.gameObject.SetActive(value: false);
