@@ -64,16 +64,16 @@ public class AbilitySacredArea : AbilityBase
 			sacredArea.transform.localScale *= radius;
 		}
 		Transform[] children = sacredArea.gameObject.GetComponentsInChildren<Transform>();
-		foreach (Transform transform in children)
+		foreach (Transform child in children)
 		{
 			// Child named "Player" shows for the owner and "Rival" for the opponent.
-			if (transform.name == "Player")
+			if (child.name == "Player")
 			{
-				transform.gameObject.SetActive(capController.playerController.ItsMine);
+				child.gameObject.SetActive(capController.playerController.ItsMine);
 			}
-			else if (transform.name == "Rival")
+			else if (child.name == "Rival")
 			{
-				transform.gameObject.SetActive(!capController.playerController.ItsMine);
+				child.gameObject.SetActive(!capController.playerController.ItsMine);
 			}
 		}
 	}
@@ -82,13 +82,13 @@ public class AbilitySacredArea : AbilityBase
 	{
 		if (collision.gameObject.CompareTag("Player"))
 		{
-			CapController component = collision.gameObject.GetComponent<CapController>();
+			CapController cap = collision.gameObject.GetComponent<CapController>();
 			// The list check stops a cap that re-enters from being affected twice.
-			if (CheckAffect(capController, component) && CheckAffectCharacter(component) && !listCapsAffected.Contains(component))
+			if (CheckAffect(capController, cap) && CheckAffectCharacter(cap) && !listCapsAffected.Contains(cap))
 			{
-				listCapsAffected.Add(component);
-				ApplyEffect(component);
-				component.capModifiers.AddAbility(this);
+				listCapsAffected.Add(cap);
+				ApplyEffect(cap);
+				cap.capModifiers.AddAbility(this);
 			}
 		}
 	}
@@ -97,12 +97,12 @@ public class AbilitySacredArea : AbilityBase
 	{
 		if (collision.gameObject.CompareTag("Player"))
 		{
-			CapController component = collision.gameObject.GetComponent<CapController>();
-			if (CheckAffect(capController, component) && CheckAffectCharacter(component) && listCapsAffected.Contains(component))
+			CapController cap = collision.gameObject.GetComponent<CapController>();
+			if (CheckAffect(capController, cap) && CheckAffectCharacter(cap) && listCapsAffected.Contains(cap))
 			{
-				listCapsAffected.Remove(component);
-				RemoveEffect(component);
-				component.capModifiers.RemoveAbility(this);
+				listCapsAffected.Remove(cap);
+				RemoveEffect(cap);
+				cap.capModifiers.RemoveAbility(this);
 			}
 		}
 	}
@@ -133,10 +133,10 @@ public class AbilitySacredArea : AbilityBase
 	{
 		// Walks the list backwards; on the owner's death every affected cap loses the effect and
 		// the handler unsubscribes.
-		for (int num = listCapsAffected.Count - 1; num >= 0; num--)
+		for (int i = listCapsAffected.Count - 1; i >= 0; i--)
 		{
-			RemoveEffect(listCapsAffected[num]);
-			listCapsAffected[num].capModifiers.RemoveAbility(this);
+			RemoveEffect(listCapsAffected[i]);
+			listCapsAffected[i].capModifiers.RemoveAbility(this);
 		}
 		capController.capEvents.OnDead -= RemoveAbility;
 	}
