@@ -247,9 +247,7 @@ public class AbilityBase : MonoBehaviour
     /// </summary>
     protected bool CheckAffect(CapController cap1, CapController cap2)
     {
-        bool check = (affect != Structs.Affect.Enemy && cap1.playerController == cap2.playerController) || (affect != Structs.Affect.Friends && cap1.playerController != cap2.playerController);
-
-        return check;
+        return (affect != Structs.Affect.Enemy && cap1.playerController == cap2.playerController) || (affect != Structs.Affect.Friends && cap1.playerController != cap2.playerController);
     }
 
     /// <summary>
@@ -258,8 +256,7 @@ public class AbilityBase : MonoBehaviour
     /// </summary>
     protected bool CheckAffectCharacter(CapController cap2)
     {
-        bool check = (affectChar != Structs.AffectCharacter.OnlyCharacter && cap2.elements.character.idCharacter == 0) || (affectChar != Structs.AffectCharacter.OnlyGeneral && cap2.elements.character.idCharacter > 0);
-        return check;
+        return (affectChar != Structs.AffectCharacter.OnlyCharacter && cap2.elements.character.idCharacter == 0) || (affectChar != Structs.AffectCharacter.OnlyGeneral && cap2.elements.character.idCharacter > 0);
     }
 
     /// <summary>
