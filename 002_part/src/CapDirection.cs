@@ -345,11 +345,11 @@ public class CapDirection : MonoBehaviour
 
         // Number of arrow particles lit in proportion to the force within the min-to-max range;
         // e.g. halfway with 20 particles gives 10. Reaching 7 switches the max-attack effect.
-        int circleSegments = Mathf.CeilToInt(((distance - GameManager.instance.gameInfoManager.gameplayStat.minRangeShoot) / (GameManager.instance.gameInfoManager.gameplayStat.maxRangeShoot - GameManager.instance.gameInfoManager.gameplayStat.minRangeShoot)) * particles.Length);
-        float circleOffsetForEffectCenter = circleSegments / 4.0f;
+        int litParticles = Mathf.CeilToInt(((distance - GameManager.instance.gameInfoManager.gameplayStat.minRangeShoot) / (GameManager.instance.gameInfoManager.gameplayStat.maxRangeShoot - GameManager.instance.gameInfoManager.gameplayStat.minRangeShoot)) * particles.Length);
+        float maxAge = litParticles / 4.0f;
         for (int i = 0; i < particles.Length; i++)
         {
-            if ((particles[i].startLifetime - particles[i].remainingLifetime) > circleOffsetForEffectCenter)
+            if ((particles[i].startLifetime - particles[i].remainingLifetime) > maxAge)
             {
                 particles[i].rotation3D = new Vector3(0, 90, 0);
             }
@@ -360,7 +360,7 @@ public class CapDirection : MonoBehaviour
         }
 
         arrowAttack.SetParticles(particles, particles.Length);
-        capController.capParticles.DoAttackMax(circleSegments >= 7);
+        capController.capParticles.DoAttackMax(litParticles >= 7);
     }
 
     /// <summary>
