@@ -30,7 +30,7 @@ public class ElementsCap : MonoBehaviour {
 		}else{
 			AkSoundEngine.PostEvent("Character00_Transformation", gameObject);
 		}
-		character = (CharacterBase)Instantiate(AssetBundleDirector.instance.LoadCharacter(idChar), geoTransform, false);
+		character = Instantiate(AssetBundleDirector.instance.LoadCharacter(idChar), geoTransform, false);
 		character.Setup(idChar, itsMine, capController, withFX);
 	}
 }
