@@ -118,7 +118,7 @@ public class FacebookDirector : MonoBehaviour
       if (friendPicture.Error == null && friendPicture.Texture != null)
       {
         GameManager.instance.friendsManager.UpdateFriendImage(friendPicture.Texture, id);
-        SaveTextureToFile(friendPicture.Texture, id.ToString());
+        SaveTextureToFile(friendPicture.Texture, id);
       }
     });
   }
@@ -194,7 +194,7 @@ public class FacebookDirector : MonoBehaviour
   {
     var result = (IAppInviteResult)res;
     FenvotiaUtils.Log("INVITE" + result.RawResult);
-    FenvotiaUtils.Log(((IDictionary<string, object>)result.ResultDictionary).ToString());
+    FenvotiaUtils.Log(result.ResultDictionary.ToString());
   }
 
   /// <summary>
@@ -221,11 +221,11 @@ public class FacebookDirector : MonoBehaviour
       isGetFriends = false;
       return;
     }
-    var dict = DeserializeScores(result.RawResult);
+    var friendEntries = DeserializeScores(result.RawResult);
 
     // Existing entries are updated in place so a texture or score already stored on a Friend
     // survives a refresh; entries are never removed here.
-    foreach (object fbFriend in dict)
+    foreach (object fbFriend in friendEntries)
     {
       var entry = (Dictionary<string, object>)fbFriend;
       string userID = (string)entry["id"];
