@@ -282,8 +282,8 @@ public class FloorCardsContainer : MonoBehaviour
             {
                 string[] items = arrayStringElements[j].Split('#');
 
-                CapController capAffected = GameManager.instance.gameDirector.gameScene.listPlayers[int.Parse(items[0]) - 1].listCaps[int.Parse(items[1])];
-                listCapsAffected.Add(capAffected);
+                CapController cap = GameManager.instance.gameDirector.gameScene.listPlayers[int.Parse(items[0]) - 1].listCaps[int.Parse(items[1])];
+                listCapsAffected.Add(cap);
             }
         }
     }
