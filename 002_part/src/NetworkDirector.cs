@@ -352,9 +352,7 @@ public class NetworkDirector : PunBehaviour {
             string jsonString = (string) content;
 
             byte[] base64EncodedBytes = System.Convert.FromBase64String(jsonString);
-            string text = System.Text.Encoding.UTF8.GetString(base64EncodedBytes);
-
-            jsonString = text;
+            jsonString = System.Text.Encoding.UTF8.GetString(base64EncodedBytes);
 
             if (jsonString != string.Empty)
             {
