@@ -118,22 +118,22 @@ public class PanelShowResources : MonoBehaviour
 
 			if (typeResource == Structs.ResourcesAnimated.Coins)
 			{
-				res = (ShowResourceItem)coinsPool.Take();
+				res = coinsPool.Take();
 				finalPos = GameManager.instance.menuDirector.topInfo.coinIcon.transform.position;
 			}
 			else if (typeResource == Structs.ResourcesAnimated.Gems)
 			{
-				res = (ShowResourceItem)gemsPool.Take();
+				res = gemsPool.Take();
 				finalPos = GameManager.instance.menuDirector.topInfo.gemIcon.transform.position;
 			}
 			else if (typeResource == Structs.ResourcesAnimated.Exp)
 			{
-				res = (ShowResourceItem)expPool.Take();
+				res = expPool.Take();
 				finalPos = GameManager.instance.menuDirector.topInfo.expIcon.transform.position;
 			}
 			else if (typeResource == Structs.ResourcesAnimated.Goals)
 			{
-				res = (ShowResourceItem)goalsPool.Take();
+				res = goalsPool.Take();
 				finalPos = GameManager.instance.menuDirector.panelMenu.panelScreens.panelMatch.goalChest.transform.position;
 			}
 
