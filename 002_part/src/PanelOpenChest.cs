@@ -272,7 +272,7 @@ public class PanelOpenChest : PanelTransitions
             HideCardInfo();
 		}
 
-		cardChestCurrent = Instantiate(this.cardChestPrefab) as CardChest;
+		cardChestCurrent = Instantiate(this.cardChestPrefab);
 		cardChestCurrent.transform.SetParent(this.geoCard, false);
 
 		cardChestCurrent.Setup(reward, true);
@@ -358,7 +358,7 @@ public class PanelOpenChest : PanelTransitions
 
 		foreach(RewardChest reward in listRewards)
 		{
-			CardChest cardChest = Instantiate(this.cardChestPrefab) as CardChest;
+			CardChest cardChest = Instantiate(this.cardChestPrefab);
 			cardChest.transform.SetParent(this.tableResult.transform, false);
 
 			cardChest.Setup(reward, false);
@@ -451,7 +451,7 @@ public class PanelOpenChest : PanelTransitions
 		foreach(Transform element in this.tableResult.transform)
 			Destroy(element.gameObject);
 		
-		this.chest = Instantiate(AssetBundleDirector.instance.LoadChestOpen((int)this.chestType)) as ChestController;
+		this.chest = Instantiate(AssetBundleDirector.instance.LoadChestOpen((int)this.chestType));
 		this.chest.transform.SetParent(this.geoChest.transform, false);
 		this.chest.Setup(this);
 		this.chest.DoNext();
