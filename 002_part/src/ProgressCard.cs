@@ -87,6 +87,6 @@ public class ProgressCard : MonoBehaviour
 
 	public void UpdateBarExternaly(float current)
 	{
-		progressCard.value = current / ((float)1.0f);
+		progressCard.value = current;
 	}
 }
