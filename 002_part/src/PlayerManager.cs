@@ -560,10 +560,10 @@ public class PlayerManager : MonoBehaviour
     }
 
     public bool HasChestSlotOpening() {
-        return (chest_slot0_state == 2 && chestSlot0Time >= GameManager.instance.gameVersionManager.currentTime) ||
-               (chest_slot1_state == 2 && chestSlot1Time >= GameManager.instance.gameVersionManager.currentTime) ||
-               (chest_slot2_state == 2 && chestSlot2Time >= GameManager.instance.gameVersionManager.currentTime) ||
-               (chest_slot3_state == 2 && chestSlot3Time >= GameManager.instance.gameVersionManager.currentTime);
+        return (chest_slot0_state == (int)Structs.ChestState.Opening && chestSlot0Time >= GameManager.instance.gameVersionManager.currentTime) ||
+               (chest_slot1_state == (int)Structs.ChestState.Opening && chestSlot1Time >= GameManager.instance.gameVersionManager.currentTime) ||
+               (chest_slot2_state == (int)Structs.ChestState.Opening && chestSlot2Time >= GameManager.instance.gameVersionManager.currentTime) ||
+               (chest_slot3_state == (int)Structs.ChestState.Opening && chestSlot3Time >= GameManager.instance.gameVersionManager.currentTime);
     }
 
     public int GetIDSlot(int state) {
@@ -586,9 +586,9 @@ public class PlayerManager : MonoBehaviour
 
     public int AddChest(Structs.ChestType type) {
         int idSlot = -1;
-        if (HasChestSlotState(0)) {
-            idSlot = GetIDSlot(0);
-            GetType().GetField("chest_slot" + idSlot + "_state").SetValue(this, 1);
+        if (HasChestSlotState((int)Structs.ChestState.Empty)) {
+            idSlot = GetIDSlot((int)Structs.ChestState.Empty);
+            GetType().GetField("chest_slot" + idSlot + "_state").SetValue(this, (int)Structs.ChestState.Locked);
             GetType().GetField("chest_slot" + idSlot + "_type").SetValue(this, (int)type);
             GetType().GetField("chest_slot" + idSlot + "_arena").SetValue(this, pStadium);
             show_chest_slot = idSlot;
